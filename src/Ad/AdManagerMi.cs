@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Ad
+{
+    public class AdManagerMi
+    {
+    }
+}

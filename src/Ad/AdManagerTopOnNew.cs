@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+namespace Ad
+{
+    public class AdManagerTopOnNew : MonoBehaviour
+    {
+        
+    }
+}
