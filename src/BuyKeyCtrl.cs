@@ -34,7 +34,7 @@ public class BuyKeyCtrl : MonoBehaviour
             Destroy(gameObject);
         });
         var m1 = new System.Collections.Generic.Dictionary<string, string>();
-        string eventId = (BoxType.WOOD_BOX == boxType) ? "150003" : "150004";
+        string eventId = (BoxType.Silver == boxType) ? "150003" : "150004";
         m1.Add("type", "2");
         Common.StatUtil.onEvent(eventId, m1);
     }
@@ -48,11 +48,11 @@ public class BuyKeyCtrl : MonoBehaviour
             if (TreasureManager.getInstance().useGoldBuyKeyByBoxType(boxType, TreasureManager.getInstance().getBuyKeyCost(boxType)))
             {
                 Destroy(gameObject);
-                string eventId = (BoxType.WOOD_BOX == boxType) ? "150003" : "150004";
+                string eventId = (BoxType.Silver == boxType) ? "150003" : "150004";
                 var m2 = new System.Collections.Generic.Dictionary<string, string>();
                 m2.Add("type", "2");
                 Common.StatUtil.onEvent(eventId, m2);
-                Common.StatUtil.buy((BoxType.WOOD_BOX == boxType) ? "Key_1" : "Key_2", 1, TreasureManager.getInstance().getBuyKeyCost(boxType));
+                Common.StatUtil.buy((BoxType.Silver == boxType) ? "Key_1" : "Key_2", 1, TreasureManager.getInstance().getBuyKeyCost(boxType));
 
             }
             else
@@ -71,7 +71,7 @@ public class BuyKeyCtrl : MonoBehaviour
         go.transform.SetParent(GameObject.Find("Canvas/ToastUI").transform, false);
         BuyKeyCtrl ctrl = go.GetComponent<BuyKeyCtrl>();
         ctrl.init(t);
-        string eventId = (BoxType.WOOD_BOX == t) ? "150003" : "150004";
+        string eventId = (BoxType.Silver == t) ? "150003" : "150004";
         var m2 = new System.Collections.Generic.Dictionary<string, string>();
         m2.Add("type", "1");
         Common.StatUtil.onEvent(eventId, m2);

@@ -1,6 +1,6 @@
 using Audio;
 using Common;
-using Global;
+using static Global;
 using Lean.Localization;
 using Level;
 using System;

@@ -1,6 +1,5 @@
 using Audio;
 using Common;
-using Data;
 using Duel;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 using Common;
-using Data;
 using Duel;
+using Ad;
 using Level;
 using Map;
 using Weapon;

@@ -150,7 +150,7 @@ public class GetItemDialogCtrl : MonoBehaviour {
         show(GameObject.FindGameObjectWithTag("ToastUI").transform, itemList, showItemName, acceptButtonName, onAccepted, onClosed);
     }
 
-    public static void show(List<ItemInfo> itemList, bool showItemName, string acceptButtonName = "", Action<List<ItemInfo>> onAccepted = null)
+    public static void show(List<ItemInfo> itemList, bool showItemName, string acceptButtonName, Action<List<ItemInfo>> onAccepted)
     {
         show(itemList, showItemName, acceptButtonName, onAccepted, null);
     }

@@ -1,7 +1,7 @@
 using Ad;
 using Common;
 using Gold;
-using Global;
+using static Global;
 using Lean.Localization;
 using UI.Common;
 using UI;

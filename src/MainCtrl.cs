@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Common;
-using DogLib;
 using Treasure;
 using DG.Tweening;
 using Shop;

@@ -43,7 +43,7 @@ public class RankBuffRewardVideo : MonoBehaviour {
         isAccepting = false;
         // The buff is activated before the notice and stats are sent and the popup is destroyed.
         RankManager.getInstance().activeRankBuff(rankBuffType);
-        if(rankBuffType == RankBuffType.GloryBattle){
+        if(rankBuffType == RankBuffType.KratosGlory){
             NoticeMessage.showNotices("Division/Title5");
             StatUtil.onEvent("130003");
             StatUtil.onEvent("200007");
@@ -56,8 +56,8 @@ public class RankBuffRewardVideo : MonoBehaviour {
     }
 
     public void init(RankBuffType t) {
-        // Any type other than GloryBattle is shown with the aegis icon and text.
-        if (t == RankBuffType.GloryBattle) {
+        // Any type other than KratosGlory is shown with the aegis icon and text.
+        if (t == RankBuffType.KratosGlory) {
             gloryIcon.SetActive(true);         
             title.text = LeanLocalization.GetTranslationText("Division/buffer1");
             // The Title3 text is filled with a colored x200% marker.
@@ -88,7 +88,7 @@ public class RankBuffRewardVideo : MonoBehaviour {
         args.Add("isfilled", AdManagerAlnovik.getInstance().IsRewardVideoLoaded() ? "1" : "0");
         args.Add("network", Application.internetReachability == NetworkReachability.NotReachable ? "0" : "1");
 
-        if (rankBuffType == RankBuffType.GloryBattle) {
+        if (rankBuffType == RankBuffType.KratosGlory) {
             StatUtil.onEvent("130002");
             StatUtil.onEvent("200107", args);
         } else if(rankBuffType == RankBuffType.KratosAegis) {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DogLib;
 using Common;
 using UI;
 using Rank;

@@ -125,7 +125,7 @@ public class ResultPage : MonoBehaviour
                 // Gold is added once per entry in itemList, always using goldInfo.count.
                 Gold.GoldManager.getInstance().addGold(goldInfo.count);
 
-                Common.StatUtil.bonus(goldInfo.count, isExRewarded ? Common.StatUtil.BonusSource.Video : Common.StatUtil.BonusSource.Bonus);
+                Common.StatUtil.bonus(goldInfo.count, isExRewarded ? Common.StatUtil.BonusSource.REWARD_VIDEO : Common.StatUtil.BonusSource.FIGHT_VICTORY);
             }
 
             return;

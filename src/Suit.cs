@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Common;
-using Global;
+using static Global;
 using Skin;
 using UnityEngine;
 

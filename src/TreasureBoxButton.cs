@@ -1,5 +1,4 @@
 using UnityEngine;
-using DogLib;
 using Treasure;
 using UI.Common;
 

@@ -1,7 +1,6 @@
 using Common;
 using Pack;
 using Skin;
-using Spine.Unity.Examples;
 using System.Collections.Generic;
 using UI;
 using UnityEngine;

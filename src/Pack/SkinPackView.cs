@@ -7,11 +7,9 @@ using Weapon;
 using Skin;
 using UI;
 
-using Game;
-using Game.Test;
 using UnityEngine.Events;
 using Common;
-using Global;
+using static Global;
 
 namespace Pack
 {

@@ -405,7 +405,7 @@ namespace Pack
         //警告关闭回调
         private void alertRankCB(AlertDialog.AlertSelect e)
         {
-            if (e == AlertDialog.AlertSelect.Left)
+            if (e == AlertDialog.AlertSelect.Yes)
             {
                 autoSetRankWeapons();
                 closeBoard.Invoke();

@@ -148,16 +148,6 @@ namespace Rank
         }
     }
 
-    // 提升经验来源
-    public enum RankPointType
-    {
-        Kill, // 击杀经验
-        Boss, // Boss经验
-        FirstClear, // 首通章节经验
-        Ad, // 通过点击广告提升的经验
-        Gold, // 通过附加黄金兑换的经验
-    }
-
     public class RankPointInfo
     {
         public RankPointType rpt;

@@ -4,12 +4,11 @@ using System.Text;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine.Events;
 using UnityEngine;
-using LuaInterface;
 using Common;
 using System.Linq;
 using UI;
 using Lean.Localization;
-using Global;
+using static Global;
 
 namespace Weapon
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Common;
-using Protocol.SaveProto.GameSave;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using Common;
-using Protocol.SaveProto.GameSave;
 using UnityEngine;
 
 namespace Guide.Guide3

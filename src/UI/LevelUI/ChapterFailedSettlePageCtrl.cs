@@ -2,7 +2,6 @@ using Audio;
 using Common;
 using Level;
 using UI.Common;
-using UI.Shop;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;

@@ -1,4 +1,5 @@
 using Common;
+using Duel;
 using Level;
 using UI.Common;
 using UnityEngine;

@@ -6,7 +6,6 @@ using Map;
 using UI.Common;
 using UI.LevelUI;
 using Duel;
-using UI.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 using Weapon;
@@ -110,7 +109,7 @@ namespace UI.MainUI
             bool isSinglePlayer = this.duelType == DuelType.One;
             // In single-player, player 2 is the AI opponent (Bad). Its AI level is only applied in
             // that case.
-            this.player2ShowCtrl.setPlayerType(isSinglePlayer ? PlayerType.Bad : PlayerType.Good);
+            this.player2ShowCtrl.setPlayerType(isSinglePlayer ? PlayerType.AI : PlayerType.Player2);
 
             player1ShowCtrl.updateSkinColor (this.duelData.player1Suit.skinIndex);
             player1ShowCtrl.updateWeapon (this.duelData.player1Weapon);
@@ -145,7 +144,7 @@ namespace UI.MainUI
             // The new duelType reaches GameManager only in OnDisable or go.
             this.duelType = isSinglePlayer ? DuelType.One : DuelType.Two;
             
-            this.player2ShowCtrl.setPlayerType(isSinglePlayer ? PlayerType.Bad : PlayerType.Good);
+            this.player2ShowCtrl.setPlayerType(isSinglePlayer ? PlayerType.AI : PlayerType.Player2);
 
             this.duelData.isMirrorMode = isMirrorMode;
             this.duelData.isLeftCtrl = isLeftCtrl;

@@ -4,14 +4,12 @@ using Lean.Localization;
 using Level;
 using Map;
 using Player;
-using Scene;
 using UI.Dialog;
 using UI.Common;
 using UnityEngine;
 using UnityEngine.UI;
 using Weapon;
 using Rank;
-using Global = Common.Global;
 using Skin;
 using UnityEngine.Events;
 

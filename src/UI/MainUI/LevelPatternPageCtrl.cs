@@ -8,7 +8,6 @@ using Weapon;
 using UI.Common;
 using UI.LevelUI;
 using Duel;
-using UI.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 

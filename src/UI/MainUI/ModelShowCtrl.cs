@@ -3,7 +3,6 @@ using Audio;
 using Skin;
 using UnityEngine;
 using UnityEngine.UI;
-using Global = Common.Global;
 
 namespace UI.MainUI
 {

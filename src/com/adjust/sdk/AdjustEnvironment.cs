@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Runtime.CompilerServices;
 using com.adjust.sdk;
-using AOT;
 
 namespace com.adjust.sdk {
 	/// <summary>

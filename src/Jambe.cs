@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks a fighter's leg.
+/// </summary>
+public class Jambe : MonoBehaviour
+{
+}
