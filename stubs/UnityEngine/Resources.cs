@@ -1,5 +1,6 @@
 // Stand-in for Unity's Resources (JSON configs, view files as prefabs, blank art), Object.Instantiate's
 // cloning, and the placeholder rule for scene and prefab content that is absent here.
+#pragma warning disable SYSLIB0050 // FieldInfo.IsNotSerialized / Type.IsSerializable mirror Unity's [NonSerialized]/[Serializable] rules
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -55,10 +56,8 @@ namespace UnityEngine
             }
             if (type == typeof(Object))
             {
-                if (File.Exists(file + ".prefab")) return ViewFiles.Template(path);
-                var so = FindScriptableType(file + ".json");
-                if (so != null) return LoadUncached(path, so);
-                return null;
+                // without a type only a view can be told apart; a config needs Load<T>
+                return File.Exists(file + ".prefab") ? ViewFiles.Template(path) : null;
             }
             // art that is absent here: a blank asset named after the path
             var concrete = Placeholders.ConcreteAssetType(type);
@@ -67,7 +66,6 @@ namespace UnityEngine
             art.name = Path.GetFileName(path);
             return art;
         }
-        static Type FindScriptableType(string jsonFile) { return null; }
 
         public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
         public static Object[] LoadAll(string path) { return LoadAll(path, typeof(GameObject)); }

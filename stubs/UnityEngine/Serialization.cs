@@ -1,5 +1,6 @@
 // Stand-in for Unity's JsonUtility (Unity's serialization rules, done with Newtonsoft.Json) and
 // PlayerPrefs (a JSON file under Application.persistentDataPath).
+#pragma warning disable SYSLIB0050 // FieldInfo.IsNotSerialized / Type.IsSerializable mirror Unity's [NonSerialized]/[Serializable] rules
 using System;
 using System.Collections;
 using System.Collections.Generic;
