@@ -138,7 +138,7 @@ namespace UnityEngine
         {
             bool more;
             try { more = co.m_routine.MoveNext(); }
-            catch (Exception e) { Debug.LogException(e); Finish(co); return; }
+            catch (Exception e) { EngineLoop.Exceptions.Add(e); Debug.LogException(e); Finish(co); return; }
             if (!more || co.m_stopped) { if (!co.m_stopped) Finish(co); return; }
             SetWait(co, co.m_routine.Current);
         }

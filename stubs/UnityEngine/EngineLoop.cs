@@ -34,8 +34,12 @@ namespace UnityEngine
             while (Time.s_unscaledTime < end) Step(dt);
         }
         /// <summary>For tests: forgets every object (no messages), the scene table, pending loads, time, and the PlayerPrefs cache.</summary>
+        /// <summary>Every exception a message or coroutine threw, in order (Unity only logs them).</summary>
+        public static readonly List<Exception> Exceptions = new List<Exception>();
+
         public static void Reset()
         {
+            Exceptions.Clear();
             Engine.ResetAll();
             s_scenes.Clear(); s_sceneOrder.Clear();
             SceneLoaded = null;
@@ -121,7 +125,7 @@ namespace UnityEngine
         internal static object Call(MethodInfo m, object target, object[] args)
         {
             try { return m.Invoke(target, args); }
-            catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
+            catch (TargetInvocationException e) { EngineLoop.Exceptions.Add(e.InnerException ?? e); Debug.LogException(e.InnerException ?? e); return null; }
         }
         internal static bool Has(Type t, string name) { return FindMethod(t, name, 0) != null; }
     }

@@ -175,6 +175,10 @@ namespace UnityEngine.Networking
                 err = string.IsNullOrEmpty(url) ? "Cannot resolve destination host" : "Cannot connect to destination host";
                 return null;
             }
+            // The game's *.example hosts go to the server stand-in that STICKMAN_SERVER names.
+            var server = Environment.GetEnvironmentVariable("STICKMAN_SERVER");
+            if (u.Host.EndsWith(".example") && !string.IsNullOrEmpty(server))
+                u = new Uri(new Uri(server), u.PathAndQuery);
             var msg = new HttpRequestMessage(new HttpMethod(method ?? kHttpVerbGET), u);
             if (uploadHandler?.data != null)
             {

@@ -110,7 +110,7 @@ namespace UnityEngine
             lock (s_cache)
             {
                 if (s_cache.TryGetValue(name, out var t)) return t;
-                var asms = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).ToList();
+                var asms = System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(Object).Assembly).Assemblies.Where(a => !a.IsDynamic).ToList();
                 // the game's own assembly is preferred over the stand-ins on a short-name clash
                 asms.Sort((a, b) => Rank(a).CompareTo(Rank(b)));
                 foreach (var a in asms) { t = a.GetType(name, false); if (t != null) break; }
@@ -237,17 +237,21 @@ namespace UnityEngine
                     var ft = f.FieldType;
                     if (!IsGameType(f.DeclaringType) || f.GetValue(c) != null) continue; // stand-in internals keep their own defaults
                     object value = null;
+                    // A child the view names after the field is the one the field refers to.
+                    var named = c.transform.m_children.FirstOrDefault(t => t.name == f.Name);
                     if (ft == typeof(GameObject))
-                        value = NewBlankChild(c.transform, f.Name);
+                        value = named != null ? named.m_gameObject : NewBlankChild(c.transform, f.Name);
                     else if (typeof(Component).IsAssignableFrom(ft))
                     {
                         var concrete = ConcreteComponentType(ft);
                         if (concrete == null) continue;
                         if (IsGameType(concrete))
                             value = Engine.FindObjects(concrete, true).FirstOrDefault();
+                        if (value == null && named != null)
+                            value = named.m_gameObject.m_components.FirstOrDefault(x => concrete.IsInstanceOfType(x) && !x.m_destroyed);
                         if (value == null)
                         {
-                            var child = NewBlankChild(c.transform, f.Name);
+                            var child = named != null ? named.m_gameObject : NewBlankChild(c.transform, f.Name);
                             var nc = typeof(Transform).IsAssignableFrom(concrete) ? child.m_transform : Engine.AddComponentDeferred(child, concrete);
                             if (nc == null) continue;
                             if (!(nc is Transform)) { added.Add(nc); queue.Enqueue(nc); }

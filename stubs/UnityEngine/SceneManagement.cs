@@ -138,7 +138,7 @@ namespace UnityEngine.SceneManagement
 
         static void RunInitMethods(RuntimeInitializeLoadType when)
         {
-            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (var a in System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(Object).Assembly).Assemblies)
             {
                 var n = a.GetName().Name ?? "";
                 if (a.IsDynamic || n.StartsWith("System") || n.StartsWith("Microsoft") || n.StartsWith("xunit") || n == "mscorlib" || n == "netstandard" || n.StartsWith("Newtonsoft")) continue;
