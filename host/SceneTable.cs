@@ -5,6 +5,7 @@ using Lean.Localization;
 using UI;
 using UI.MainUI;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -39,10 +40,10 @@ namespace Host
                 Transform canvas = Canvas();
                 var pages = new List<GameObject>
                 {
-                    Child<FunPatternPageCtrl>(canvas, "FunPatternPage").gameObject,
-                    Child<LevelPatternPageCtrl>(canvas, "LevelPatternPage").gameObject,
-                    Child<RankPatternPageCtrl>(canvas, "RankPatternPage").gameObject,
-                    Child<TreasureBoxPattenPage>(canvas, "TreasureBoxPage").gameObject,
+                    Pack(Child<FunPatternPageCtrl>(canvas, "FunPatternPage"), "Image SA", Duel.DuelType.One),
+                    Pack(Child<LevelPatternPageCtrl>(canvas, "LevelPatternPage"), "SA", Duel.DuelType.Level),
+                    Pack(Child<RankPatternPageCtrl>(canvas, "RankPatternPage"), "SA", Duel.DuelType.Rank),
+                    Treasure(Child<TreasureBoxPattenPage>(canvas, "TreasureBoxPage")),
                 };
                 pages.ForEach(page => page.SetActive(false));
                 Child<MainRouteCtrl>(canvas, "Router").pages = pages;
@@ -71,6 +72,40 @@ namespace Host
             var go = new GameObject(name);
             go.transform.SetParent(parent, false);
             return go.AddComponent<T>();
+        }
+
+        /// <summary>
+        /// A mode page's weapon and skin board at parent/WeaponAndSkinPack: the four picker
+        /// toggles (1P weapon, 1P skin, 2P weapon, 2P skin) and a weapon and a skin view a side.
+        /// </summary>
+        static GameObject Pack(Component page, string parent, Duel.DuelType duelType)
+        {
+            var pack = Child<Pack.WeaponAndSkinPack>(page.transform.Find(parent), "WeaponAndSkinPack");
+            pack.duelType = duelType;
+            pack.pickers = new List<Toggle>();
+            for (int i = 0; i < 4; i++) pack.pickers.Add(Child<Toggle>(pack.transform, "Picker" + i));
+            pack.boardAnimates = new List<Animation> { Child<Animation>(pack.transform, "BoardLeft"), Child<Animation>(pack.transform, "BoardRight") };
+            pack.weaponPacks = new List<Pack.WeaponPackView> { Child<Pack.WeaponPackView>(pack.transform, "WeaponLeft"), Child<Pack.WeaponPackView>(pack.transform, "WeaponRight") };
+            pack.skinPacks = new List<Pack.SkinPackView> { Child<Pack.SkinPackView>(pack.transform, "SkinLeft"), Child<Pack.SkinPackView>(pack.transform, "SkinRight") };
+            return page.gameObject;
+        }
+
+        /// <summary>The treasure page's per-box lists (silver, gold), indexed by BoxType.</summary>
+        static GameObject Treasure(TreasureBoxPattenPage page)
+        {
+            foreach (var list in new[] { "containers", "packs", "selectedStates", "redPoints" })
+                Set(page, list, Blanks(page.transform, list, 2));
+            // the open button's animators: free, silver key, gold key
+            Child<OpenTreasureBoxBtnCtrl>(page.transform, "OpenButton").animators = Blanks(page.transform, "animator", 3);
+            return page.gameObject;
+        }
+
+        /// <summary>n blank children named name0, name1, ...</summary>
+        static List<GameObject> Blanks(Transform parent, string name, int n)
+        {
+            var list = new List<GameObject>();
+            for (int i = 0; i < n; i++) list.Add(Child<Transform>(parent, name + i).gameObject);
+            return list;
         }
 
         /// <summary>"Canvas" with its "ToastUI" child tagged ToastUI, where dialogs open.</summary>
