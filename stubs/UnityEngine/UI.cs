@@ -146,25 +146,10 @@ namespace UnityEngine.UI
         public class CullStateChangedEvent : UnityEvent<bool> { }
         public CullStateChangedEvent onCullStateChanged { get; set; } = new CullStateChangedEvent();
         public bool maskable { get { return m_Maskable; } set { if (value != m_Maskable) { m_Maskable = value; m_ShouldRecalculateStencil = true; } } }
-        /// <summary>Under a Mask, the stencil material for the mask depth, as uGUI computes it.</summary>
+        /// <summary>The material drawn with; nothing is drawn here, so the base material as it is.</summary>
         public virtual Material GetModifiedMaterial(Material baseMaterial)
         {
-            var toUse = baseMaterial;
-            if (m_ShouldRecalculateStencil)
-            {
-                var rootCanvas = MaskUtilities.FindRootSortOverrideCanvas(transform);
-                m_StencilValue = maskable ? MaskUtilities.GetStencilDepth(transform, rootCanvas) : 0;
-                m_ShouldRecalculateStencil = false;
-            }
-            var maskComponent = GetComponent<Mask>();
-            if (m_StencilValue > 0 && (maskComponent == null || !maskComponent.IsActive()))
-            {
-                var maskMat = StencilMaterial.Add(toUse, (1 << m_StencilValue) - 1, StencilOp.Keep, CompareFunction.Equal, ColorWriteMask.All, (1 << m_StencilValue) - 1, 0);
-                StencilMaterial.Remove(m_MaskMaterial);
-                m_MaskMaterial = maskMat;
-                toUse = m_MaskMaterial;
-            }
-            return toUse;
+            return baseMaterial;
         }
         public virtual void RecalculateMasking() { m_ShouldRecalculateStencil = true; }
         public virtual void RecalculateClipping() { }
