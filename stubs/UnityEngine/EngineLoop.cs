@@ -185,12 +185,8 @@ namespace UnityEngine
                 foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
                     if (req != null && go.m_components.All(c => c.m_destroyed || !req.IsInstanceOfType(c)))
                         AddComponent(go, req, fromPlaceholder);
-            var comp = (Component)Activator.CreateInstance(type, true);
-            comp.m_gameObject = go;
-            go.m_components.Add(comp);
+            var comp = Attach(go, type);
             if (go.m_isAsset) return comp;
-            if (comp is MonoBehaviour mb) s_behaviours.Add(mb);
-            if (comp is Rigidbody2D rb) s_bodies.Add(rb);
             if (s_deferDepth > 0) { comp.m_deferred = true; s_deferredComponents.Add(comp); return comp; }
             var extra = fromPlaceholder ? Placeholders.Fill(new List<Component> { comp }) : new List<Component>();
             foreach (var x in extra) x.m_deferred = false;
@@ -203,14 +199,22 @@ namespace UnityEngine
         internal static Component AddComponentDeferred(GameObject go, Type type)
         {
             if (typeof(Transform).IsAssignableFrom(type)) return go.m_transform;
+            var comp = Attach(go, type);
+            if (go.m_isAsset) return comp;
+            comp.m_deferred = true;
+            if (s_deferDepth > 0) s_deferredComponents.Add(comp);
+            return comp;
+        }
+
+        /// <summary>Creates the component on go and registers it for messages and physics (not for a view template).</summary>
+        static Component Attach(GameObject go, Type type)
+        {
             var comp = (Component)Activator.CreateInstance(type, true);
             comp.m_gameObject = go;
             go.m_components.Add(comp);
             if (go.m_isAsset) return comp;
             if (comp is MonoBehaviour mb) s_behaviours.Add(mb);
             if (comp is Rigidbody2D rb) s_bodies.Add(rb);
-            comp.m_deferred = true;
-            if (s_deferDepth > 0) s_deferredComponents.Add(comp);
             return comp;
         }
 
