@@ -48,7 +48,7 @@ namespace UnityEngine
         bool m_simulated = true, m_useAutoMass;
         [NonSerialized] bool m_sleeping;
         [NonSerialized] Vector2 m_force; [NonSerialized] float m_torque;
-        [NonSerialized] Vector2? m_movePosition; [NonSerialized] float? m_moveRotation;
+        [NonSerialized] Vector2? m_movePosition;
 
         public Vector2 velocity { get { return m_velocity; } set { m_velocity = value; m_sleeping = false; } }
         public float angularVelocity { get { return m_angularVelocity; } set { m_angularVelocity = value; m_sleeping = false; } }
@@ -63,8 +63,6 @@ namespace UnityEngine
         public bool simulated { get { return m_simulated; } set { m_simulated = value; } }
         public bool useAutoMass { get { return m_useAutoMass; } set { m_useAutoMass = value; } }
         public float inertia { get; set; } = 1f;
-        public Vector2 centerOfMass { get; set; }
-        public Vector2 worldCenterOfMass { get { return position + centerOfMass; } }
         public CollisionDetectionMode2D collisionDetectionMode { get; set; }
         public RigidbodyInterpolation2D interpolation { get; set; }
         public RigidbodySleepMode2D sleepMode { get; set; } = RigidbodySleepMode2D.StartAwake;
@@ -82,8 +80,6 @@ namespace UnityEngine
             set { var e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, value); }
         }
         public void MovePosition(Vector2 position) { m_movePosition = position; m_sleeping = false; }
-        public void MoveRotation(float angle) { m_moveRotation = angle; m_sleeping = false; }
-        public void MoveRotation(Quaternion rotation) { MoveRotation(rotation.eulerAngles.z); }
         public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
@@ -94,12 +90,6 @@ namespace UnityEngine
         }
         public void AddRelativeForce(Vector2 relativeForce) { AddRelativeForce(relativeForce, ForceMode2D.Force); }
         public void AddRelativeForce(Vector2 relativeForce, ForceMode2D mode) { AddForce(GetRelativeVector(relativeForce), mode); }
-        public void AddForceAtPosition(Vector2 force, Vector2 position, ForceMode2D mode = ForceMode2D.Force)
-        {
-            AddForce(force, mode);
-            var r = position - worldCenterOfMass;
-            AddTorque((r.x * force.y - r.y * force.x) * Mathf.Rad2Deg, mode);
-        }
         public void AddTorque(float torque) { AddTorque(torque, ForceMode2D.Force); }
         public void AddTorque(float torque, ForceMode2D mode)
         {
@@ -129,7 +119,6 @@ namespace UnityEngine
         {
             if (!m_simulated) { m_force = Vector2.zero; m_torque = 0; return; }
             if (m_movePosition.HasValue) { position = m_movePosition.Value; m_movePosition = null; }
-            if (m_moveRotation.HasValue) { rotation = m_moveRotation.Value; m_moveRotation = null; }
             if (m_bodyType == RigidbodyType2D.Static || m_sleeping) { m_force = Vector2.zero; m_torque = 0; return; }
             if (m_bodyType == RigidbodyType2D.Dynamic)
             {
