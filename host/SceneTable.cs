@@ -13,7 +13,7 @@ namespace Host
     /// The scene table: for each scene the game loads, the root objects a Unity scene would hold.
     /// Everything else comes from the placeholder rule.
     /// </summary>
-    public static class SceneTable
+    public static partial class SceneTable
     {
         /// <summary>The ad SDK's Java side, as the game reaches it.</summary>
         public static AdSdk Ads { get; private set; }
