@@ -134,7 +134,10 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>View files: Resources/&lt;path&gt;.prefab, JSON {"components":[...], "lists":{field: n}, "children":[{"name":..,...}]}.</summary>
+    /// <summary>
+    /// View files: Resources/&lt;path&gt;.prefab, JSON {"components":[...], "lists":{field: n}, "children":[{"name":..,...}],
+    /// "refs":{field: path}}; a ref points a serialized field at the object at path from the view's root (or its component of the field's type).
+    /// </summary>
     internal static class ViewFiles
     {
         static readonly Dictionary<string, GameObject> s_templates = new Dictionary<string, GameObject>();
@@ -151,14 +154,16 @@ namespace UnityEngine
             Engine.s_assetDepth++;
             try
             {
-                t = Build(jo, null, Path.GetFileName(path), file);
+                var refs = new List<Action<GameObject>>();
+                t = Build(jo, null, Path.GetFileName(path), file, refs);
+                refs.ForEach(r => r(t));
             }
             finally { Engine.s_assetDepth--; }
             s_templates[path] = t;
             return t;
         }
 
-        static GameObject Build(JObject jo, Transform parent, string defaultName, string file)
+        static GameObject Build(JObject jo, Transform parent, string defaultName, string file, List<Action<GameObject>> refs)
         {
             var go = new GameObject((string)jo["name"] ?? defaultName);
             if (parent != null) go.m_transform.SetParent(parent, false);
@@ -175,10 +180,21 @@ namespace UnityEngine
                     go.AddComponent(type);
                 }
             if (jo["children"] is JArray kids)
-                foreach (JObject k in kids) Build(k, go.m_transform, "GameObject", file);
+                foreach (JObject k in kids) Build(k, go.m_transform, "GameObject", file, refs);
             if (jo["lists"] is JObject lists)
                 foreach (var p in lists.Properties()) Placeholders.FillList(go, p.Name, (int)p.Value, file);
+            if (jo["refs"] is JObject links)
+                foreach (var p in links.Properties()) refs.Add(root => Ref(go, p.Name, root.m_transform.Find((string)p.Value), file));
             return go;
+        }
+
+        static void Ref(GameObject go, string field, Transform target, string file)
+        {
+            var c = go.m_components.FirstOrDefault(x => SerializedFields.Of(x.GetType()).Any(f => f.Name == field));
+            var fi = c == null ? null : SerializedFields.Of(c.GetType()).First(f => f.Name == field);
+            object value = fi == null || target == null ? null : fi.FieldType == typeof(GameObject) ? target.m_gameObject : (object)target.GetComponent(fi.FieldType);
+            if (value == null) throw new InvalidOperationException("View file " + file + ": no field '" + field + "' on '" + go.name + "' or no object of its type where it points.");
+            fi.SetValue(c, value);
         }
     }
 
