@@ -15,13 +15,11 @@ public class LeanLocalizationSize : MonoBehaviour {
             rect.SetSizeWithCurrentAnchors (RectTransform.Axis.Horizontal, chinese.x);
             rect.SetSizeWithCurrentAnchors (RectTransform.Axis.Vertical, chinese.y);
         } else if (LeanLocalization.CurrentLanguage == "Traditional") {
-            // Traditional uses the english size and English uses the traditional size; the fields
-            // do not match their names here.
-            rect.SetSizeWithCurrentAnchors (RectTransform.Axis.Horizontal, english.x);
-            rect.SetSizeWithCurrentAnchors (RectTransform.Axis.Vertical, english.y);
-        } else if (LeanLocalization.CurrentLanguage == "English") {
             rect.SetSizeWithCurrentAnchors (RectTransform.Axis.Horizontal, traditional.x);
             rect.SetSizeWithCurrentAnchors (RectTransform.Axis.Vertical, traditional.y);
+        } else if (LeanLocalization.CurrentLanguage == "English") {
+            rect.SetSizeWithCurrentAnchors (RectTransform.Axis.Horizontal, english.x);
+            rect.SetSizeWithCurrentAnchors (RectTransform.Axis.Vertical, english.y);
         } else if (LeanLocalization.CurrentLanguage == "Japanese") {
             rect.SetSizeWithCurrentAnchors (RectTransform.Axis.Horizontal, japanese.x);
             rect.SetSizeWithCurrentAnchors (RectTransform.Axis.Vertical, japanese.y);
