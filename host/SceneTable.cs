@@ -51,6 +51,7 @@ namespace Host
                 Child<TopToolbarCtrl>(canvas, "TopToolbar");
                 Child<Gold.GoldDisplayCtrl>(canvas, "GoldDisplay");
                 Child<SpBar>(canvas, "SpBar");
+                Child<DebugCtrl>(canvas, "GM");
                 Camera();
             });
             EngineLoop.RegisterScene("Guide1", () =>

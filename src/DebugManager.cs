@@ -48,9 +48,9 @@ public class DebugManager
         }
 
         //解锁所有武器
-        for (int i = 0; i <= 32; i++)
+        for (int i = 0; i <= 33; i++)
         {
-            // Weapon ids 0 to 32 inclusive (33 ids).
+            // Weapon ids 0 to 33 inclusive (34 ids).
             if (Weapon.WeaponManager.getInstance().isLocked(i))
             {
                 Weapon.WeaponManager.getInstance().unlock(i);
