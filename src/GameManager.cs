@@ -78,6 +78,8 @@ public class GameManager : MonoBehaviour
             Mission.MissionManager.getInstance().init();
             Activity.NeZhaActivityManager.getInstance().init();
             Activity.CardMasterActivityManager.getInstance().Init();
+            Shop.ShopManager.getInstance().init();
+            IAPManager.getInstance().init();
 
             // The first-open event is sent once; the flag is stored after sending.
             if (PlayerPrefs.GetInt("first_open") == 0)

@@ -40,11 +40,29 @@ public class IAPManager
     /// </summary>
     public void init()
     {
+        Billing.BillingService.Init(handlePurchaseResult);
+    }
+
+    /// <summary>
+    /// Asks the billing service for the product; onItemPurchase is raised only once it reports it paid.
+    /// </summary>
+    public void buy(string productId)
+    {
+        Billing.BillingService.Purchase(productId);
     }
 
     public void Restored()
     {
+        Billing.BillingService.Restore();
+    }
 
+    private void handlePurchaseResult(string productId, bool paid)
+    {
+        Common.WaterLogger.Log(TAG, string.Format("purchase {0}, paid:{1}", productId, paid));
+        if (paid)
+        {
+            onItemPurchase.Invoke(ConfigsManager.getInstance().shopConfig.GetShopItemByName(productId));
+        }
     }
 
 }

@@ -33,6 +33,7 @@ namespace Shop
 
         public void buyItem(string productId)
         {
+            IAPManager.getInstance().buy(productId);
         }
 
         /// <summary>
