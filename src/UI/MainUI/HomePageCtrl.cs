@@ -99,7 +99,7 @@ namespace UI.MainUI
             else 
                 rect.anchoredPosition = new Vector2(rect.anchoredPosition.x, -120);
 
-			bool showComment = GameManager.Instance.showComment;
+			if (GameManager.Instance.showComment) showComment();
 			if (Global.IAP_ENABLE) {
                 shopBtn.SetActive(true);
             } else {
