@@ -38,7 +38,7 @@ public class MissionTabCtrl : MonoBehaviour {
     public void switchTab()
     {
         int loginDays = PlayerManager.getInstance().getLoginDays();
-        if (!NeZhaActivityManager.getInstance().isMissionGroupOver(loginDays))
+        if (NeZhaActivityManager.getInstance().getMissionGroup(loginDays) != null && !NeZhaActivityManager.getInstance().isMissionGroupOver(loginDays))
         {
             tabItemCtrls[loginDays - 1].select();
         }

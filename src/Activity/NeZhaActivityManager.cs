@@ -47,8 +47,9 @@ namespace Activity
 
         public Mission.MissionGroup getMissionGroup(int day)
         {
-            // Throws KeyNotFoundException when no group has this id.
-            return missionGroups[day];
+            // Null when no group has this id.
+            Mission.MissionGroup group;
+            return missionGroups.TryGetValue(day, out group) ? group : null;
         }
         
         public bool canReceiveReward(int groupdId)
