@@ -183,7 +183,7 @@ public class GameEndCtrl : MonoBehaviour {
 		}
 		// 卡牌大师
 		if (GameManager.Instance.isLeftWin) {
-			Activity.CardMasterActivityManager.getInstance ().AfterWeaponUsedAndWin (GameManager.Instance.duelData.getPlayer1Weapon());
+			Activity.CardMasterActivityManager.getInstance ().AfterWeaponUsedAndWin (GameManager.Instance.weaponB);
 		}
 	}
 

@@ -302,6 +302,15 @@ namespace Activity
                 saveData.completedList.Add(taskId);
                 PlayerPrefs.SetString("act_cm", JsonUtility.ToJson(saveData));
             }
+
+            // The last task finishes with the others (IsFinished); it enters completedList then,
+            // so HasReward and IsOpened count it.
+            var data = GetSaveData();
+            if (!data.completedList.Contains(totalTaskCount) && IsFinished(totalTaskCount))
+            {
+                data.completedList.Add(totalTaskCount);
+                PlayerPrefs.SetString("act_cm", JsonUtility.ToJson(data));
+            }
         }
 
         /// <summary>
