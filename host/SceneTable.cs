@@ -51,6 +51,7 @@ namespace Host
                 Child<TopToolbarCtrl>(canvas, "TopToolbar");
                 Child<Gold.GoldDisplayCtrl>(canvas, "GoldDisplay");
                 Child<SpBar>(canvas, "SpBar");
+                NeZha(canvas);
                 Camera();
             });
             EngineLoop.RegisterScene("Guide1", () =>
@@ -98,6 +99,25 @@ namespace Host
             // the open button's animators: free, silver key, gold key
             Child<OpenTreasureBoxBtnCtrl>(page.transform, "OpenButton").animators = Blanks(page.transform, "animator", 3);
             return page.gameObject;
+        }
+
+        /// <summary>
+        /// The NeZha event's home entry and its page, with a day tab a mission group (7), in the
+        /// reverse order MissionTabCtrl expects; a tab's title sprites are edge and middle.
+        /// </summary>
+        static void NeZha(Transform canvas)
+        {
+            var page = Child<NeZhaActivityPageCtrl>(canvas, "NeZhaActivityPage");
+            var tabs = Child<MissionTabCtrl>(page.transform, "MissionTab");
+            for (int day = 7; day > 0; day--)
+            {
+                var tab = Child<MissionTabItemCtrl>(tabs.transform, "Day" + day);
+                tab.index = day;
+                tab.titleImg = new Sprite[2];
+                tab.pressedTitleImg = new Sprite[2];
+            }
+            page.gameObject.SetActive(false);
+            Child<NeZhaExtranceCtrl>(canvas, "NeZhaExtrance");
         }
 
         /// <summary>n blank children named name0, name1, ...</summary>
