@@ -1,0 +1,262 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Activity;
+using Gold;
+using Host;
+using Player;
+using Treasure;
+using UI;
+using UI.MainUI;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>J15 NeZha missions and J16 Card Master, the two login events on the home page.</summary>
+    public class LoginEventTests
+    {
+        [Fact]
+        public void J15_NeZhaEntryOpensDayTabsWhereMissionsUnlockCompleteAndPay()
+        {
+            if (Isolated.Run(this)) return;
+            SaveData.getInstance().Guide = 3;
+            BootTests.Boot(3); // login day 1: group 1 unlocks and its login mission completes
+            var nezha = NeZhaActivityManager.getInstance();
+            var entry = Object.FindObjectOfType<NeZhaExtranceCtrl>();
+            Assert.True(entry.gameObject.activeSelf);
+            Assert.True(Field<GameObject>(entry, "redPoint").activeSelf);
+
+            entry.showNeZhaActivityPage();
+            EngineLoop.Run(30);
+            var page = Object.FindObjectOfType<NeZhaActivityPageCtrl>();
+            Assert.True(Field<Toggle>(Tab(page, 1), "toggle").isOn);
+            int gold = GoldManager.getInstance().getGold();
+            var login = Card(Tab(page, 1), 11);
+            login.receive();
+            EngineLoop.Run(30);
+            Assert.Equal(gold + 100, GoldManager.getInstance().getGold());
+            Assert.NotNull(Object.FindObjectOfType<GetItemDialogCtrl>());
+            Assert.False(Field<Transform>(login, "tfReceiveBtn").GetComponent<Button>().interactable);
+
+            // Day 2 unlocks early by a rewarded video; its fun-round mission completes on the duel's round events.
+            Tab(page, 2).unlockMissionGroup();
+            EngineLoop.Run(30);
+            Assert.Equal(1, SceneTable.Ads.RewardVideosShown);
+            Assert.True(nezha.isUnlockMissionGroup(2));
+            Assert.False(nezha.isUnlockMissionGroup(3));
+            Assert.False(nezha.canReceiveReward(Mission.MissionManager.getInstance().get(12)));
+            for (int i = 0; i < 3; i++)
+            {
+                Duel.DuelManager.getInstance().startDuel(Duel.DuelType.One);
+                Duel.DuelManager.getInstance().endRound();
+            }
+            Assert.True(nezha.canReceiveReward(Mission.MissionManager.getInstance().get(12)));
+            Card(Tab(page, 2), 22).go();
+            EngineLoop.Run(2);
+            Assert.True(MainRouteCtrl.GetMainRouteCtrl().pages[1].activeSelf);
+
+            // The next login day unlocks the next group; the first milestone pays by completed count.
+            NextDay();
+            Assert.True(nezha.isUnlockMissionGroup(3));
+            Assert.False(nezha.isUnlockMissionGroup(4));
+            gold = GoldManager.getInstance().getGold();
+            page.GetComponentsInChildren<RewardPointCtrl>(true)[0].acceptReward();
+            EngineLoop.Run(30);
+            Assert.Equal(gold + 300, GoldManager.getInstance().getGold());
+            Isolated.NoErrors();
+        }
+
+        [Fact]
+        public void J16_CardMasterEntryOpensTasksUnlockedDailyOrByVideoFinishedByWinsAndPaid()
+        {
+            if (Isolated.Run(this)) return;
+            SaveData.getInstance().Guide = 3;
+            BootTests.Boot(3); // login day 1: task 1 unlocks
+            var cm = CardMasterActivityManager.getInstance();
+            var home = Object.FindObjectOfType<HomePageCtrl>();
+            var entry = Field<CardMasterExtranceCtrl>(home, "actExtrance");
+            var redPoint = Field<GameObject>(entry, "redPoint");
+            Assert.True(entry.gameObject.activeSelf);
+            Assert.False(redPoint.activeSelf);
+            entry.ShowCardMasterActivityPage();
+            EngineLoop.Run(2);
+            var page = Field<CardMasterActivityPageCtrl>(home, "cardMasterActivityPageCtrl");
+            var items = Field<List<CardTaskItemCtrl>>(page, "itemList");
+            Assert.Equal(7, items.Count);
+            Assert.True(Field<GameObject>(items[0], "unfinishedState").activeSelf);
+            Assert.True(Field<GameObject>(items[2], "lockState").activeSelf);
+
+            items[1].Unlock(); // task 2 early, by a rewarded video
+            EngineLoop.Run(2);
+            Assert.Equal(1, SceneTable.Ads.RewardVideosShown);
+            Assert.True(cm.IsUnlocked(2));
+            Assert.True(Field<GameObject>(items[2], "unlockState").activeSelf);
+            for (int day = 3; day <= 8; day++) NextDay(); // one task a login day, none past the last
+            Assert.Equal(Enumerable.Range(1, 7), Enumerable.Range(1, 8).Where(cm.IsUnlocked));
+
+            // Five wins with a task's weapon (what GameEndCtrl.settle reports) finish it; claiming pays its reward.
+            int[] weapons = { 4, 7, 21, 26, 8, 28 };
+            int gold = GoldManager.getInstance().getGold(), silver = TreasureManager.getInstance().getKeysByBoxType(BoxType.Silver);
+            int goldKeys = TreasureManager.getInstance().getKeysByBoxType(BoxType.Gold);
+            for (int task = 1; task <= 6; task++)
+            {
+                for (int win = 0; win < 5; win++) cm.AfterWeaponUsedAndWin(weapons[task - 1]);
+                page.Show();
+                Assert.True(Field<GameObject>(items[task - 1], "receiveState").activeSelf);
+                items[task - 1].Receive();
+                Assert.True(Field<GameObject>(items[task - 1], "receivedState").activeSelf);
+            }
+            Assert.Equal(gold + 200 + 300 + 500, GoldManager.getInstance().getGold());
+            Assert.Equal(silver + 1, TreasureManager.getInstance().getKeysByBoxType(BoxType.Silver));
+            Assert.Equal(goldKeys + 1, TreasureManager.getInstance().getKeysByBoxType(BoxType.Gold));
+            Assert.True(Skin.SkinManager.getInstance().checkSkinIsUnlock(27));
+            // The grand prize: the others done and a win with its own weapon (5).
+            Assert.False(cm.HasReward());
+            cm.AfterWeaponUsedAndWin(5);
+            page.Back();
+            EngineLoop.Run(30);
+            Assert.True(entry.gameObject.activeSelf);
+            Assert.True(redPoint.activeSelf);
+
+            Assert.True(Weapon.WeaponManager.getInstance().isLocked(33));
+            entry.ShowCardMasterActivityPage();
+            items[6].Receive();
+            Assert.False(Weapon.WeaponManager.getInstance().isLocked(33));
+            page.Back();
+            EngineLoop.Run(30);
+            Assert.False(entry.gameObject.activeSelf); // everything claimed: the event closes
+            Assert.False(cm.HasReward());
+            Isolated.NoErrors();
+        }
+
+        [Fact]
+        public void J15_NeZhaRules_UnlockOrderCompletionByTypeClaimOnceVisibilityAndDaysPastTheLastGroup()
+        {
+            if (Isolated.Run(this)) return;
+            SaveData.getInstance().Guide = 3;
+            BootTests.Boot(3);
+            var nezha = NeZhaActivityManager.getInstance();
+            var missions = Mission.MissionManager.getInstance();
+            var completed = SaveData.getInstance().activitySaveData.neZhaData.completedList;
+            // A second login the same day unlocks nothing; only the next group may be unlocked early.
+            PlayerManager.getInstance().login();
+            Assert.False(nezha.isUnlockMissionGroup(2));
+            Assert.True(nezha.canUnlock(2) && !nezha.canUnlock(3));
+
+            // Chapter, weapon and division missions complete on their managers' events, only in unlocked groups;
+            // a mission already met completes when its group unlocks.
+            Level.ChapterManager.getInstance().unlock(1);
+            Assert.DoesNotContain(22, completed);
+            NextDay();
+            Assert.Contains(22, completed);
+            Assert.DoesNotContain(13, completed);
+            Weapon.WeaponManager.getInstance().unlock(3); // the sixth weapon
+            Assert.Contains(13, completed);
+            NextDay();
+            NextDay();
+            Assert.DoesNotContain(42, completed);
+            Rank.RankManager.getInstance().addRankPoint(100);
+            Assert.Contains(42, completed);
+
+            // A milestone pays once.
+            var bonus = ConfigsManager.getInstance().neZhaActivityConfig.neZhaBonus[0];
+            int gold = GoldManager.getInstance().getGold();
+            var entry = Object.FindObjectOfType<NeZhaExtranceCtrl>();
+            entry.showNeZhaActivityPage();
+            EngineLoop.Run(30);
+            var point = Object.FindObjectOfType<NeZhaActivityPageCtrl>().GetComponentsInChildren<RewardPointCtrl>(true)[0];
+            point.acceptReward();
+            EngineLoop.Run(30);
+            point.acceptReward();
+            EngineLoop.Run(30);
+            Assert.Equal(gold + bonus.rewardCoin, GoldManager.getInstance().getGold());
+            Assert.True(entry.gameObject.activeSelf && Field<GameObject>(entry, "redPoint").activeSelf);
+
+            // Past the last group, with rewards still open, the page opens on the first unfinished day.
+            for (int day = 5; day <= 8; day++) NextDay();
+            Assert.Equal(8, PlayerManager.getInstance().getLoginDays());
+            Assert.Empty(nezha.getLockedGroupList());
+            SceneManager.LoadScene("Main");
+            EngineLoop.RunFor(2);
+            entry = Object.FindObjectOfType<NeZhaExtranceCtrl>();
+            Assert.True(entry.gameObject.activeSelf);
+            entry.showNeZhaActivityPage();
+            EngineLoop.Run(30);
+            var page = Object.FindObjectOfType<NeZhaActivityPageCtrl>();
+            Assert.True(Field<Toggle>(Tab(page, 1), "toggle").isOn);
+            Isolated.NoErrors();
+
+            // With every mission claimed and every milestone taken the entry hides; its red point follows claimable missions.
+            var data = SaveData.getInstance().activitySaveData.neZhaData;
+            data.completedList = ConfigsManager.getInstance().neZhaActivityConfig.neZhaMissions.Select(m => m.id).ToList();
+            SceneManager.LoadScene("Main");
+            EngineLoop.RunFor(2);
+            Assert.True(Field<GameObject>(Object.FindObjectOfType<NeZhaExtranceCtrl>(), "redPoint").activeSelf);
+            data.rewardedMissionList = new List<int>(data.completedList);
+            data.acceptedBonusList = ConfigsManager.getInstance().neZhaActivityConfig.neZhaBonus.Select(b => b.id).ToList();
+            SceneManager.LoadScene("Main");
+            EngineLoop.RunFor(2);
+            Assert.Null(Object.FindObjectOfType<NeZhaExtranceCtrl>());
+            Isolated.NoErrors();
+        }
+
+        [Fact]
+        public void J16_CardMasterRules_UnlockOrderWinsThatCountAndOwnedSkinPaidInGold()
+        {
+            if (Isolated.Run(this)) return;
+            SaveData.getInstance().Guide = 3;
+            BootTests.Boot(3);
+            var cm = CardMasterActivityManager.getInstance();
+            // A second login the same day unlocks nothing; only the next task may be unlocked early.
+            PlayerManager.getInstance().login();
+            Assert.False(cm.IsUnlocked(2));
+            Assert.True(cm.CanUnlock(2) && !cm.CanUnlock(3));
+
+            // Wins count only for an unlocked task's weapon, and five finish it.
+            cm.AfterWeaponUsedAndWin(7); // task 2, still locked
+            cm.AfterWeaponUsedAndWin(1); // no task
+            for (int win = 0; win < 4; win++) cm.AfterWeaponUsedAndWin(4);
+            Assert.Equal(0, cm.GetTaskProgress(2));
+            Assert.False(cm.IsFinished(1) || cm.HasReward());
+            cm.AfterWeaponUsedAndWin(4);
+            Assert.True(cm.IsFinished(1) && cm.HasReward());
+
+            // A skin already owned is paid as its price in gold.
+            Skin.SkinManager.getInstance().unlockNewSkin(27);
+            for (int day = 2; day <= 5; day++) NextDay();
+            for (int win = 0; win < 5; win++) cm.AfterWeaponUsedAndWin(8);
+            var home = Object.FindObjectOfType<HomePageCtrl>();
+            Field<CardMasterExtranceCtrl>(home, "actExtrance").ShowCardMasterActivityPage();
+            EngineLoop.Run(2);
+            int gold = GoldManager.getInstance().getGold();
+            Field<List<CardTaskItemCtrl>>(Field<CardMasterActivityPageCtrl>(home, "cardMasterActivityPageCtrl"), "itemList")[4].Receive();
+            Assert.Equal(gold + Skin.SkinManager.getInstance().getSkinPrice(27), GoldManager.getInstance().getGold());
+            Isolated.NoErrors();
+        }
+
+        /// <summary>A new login day: the saved login stamp, the game's date source, moves back a day before logging in.</summary>
+        static void NextDay()
+        {
+            SaveData.getInstance().loginSaveData.loginTime -= 24 * 3600 * 1000L;
+            PlayerManager.getInstance().login();
+        }
+
+        static MissionTabItemCtrl Tab(NeZhaActivityPageCtrl page, int day)
+        {
+            return page.transform.Find("MissionTab/Day" + day).GetComponent<MissionTabItemCtrl>();
+        }
+
+        static CardItemCtrl Card(MissionTabItemCtrl tab, int missionId)
+        {
+            return Field<List<CardItemCtrl>>(tab, "cardItems").Single(c => Field<Mission.Mission>(c, "mission").id == missionId);
+        }
+
+        static T Field<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+        }
+    }
+}
