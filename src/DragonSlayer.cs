@@ -64,10 +64,7 @@ public class DragonSlayer : MonoBehaviour
         // Skills stay locked for the first 2 s of a duel.
         Invoke("enableUseSkill", 2f);
 
-        if (!isLeftCtrl && GameManager.Instance.duelType == Duel.DuelType.One)
-        {
-            isBot = true;
-        }else if(!isLeftCtrl && GameManager.Instance.duelType == Duel.DuelType.Rank)
+        if (!isLeftCtrl && GameManager.Instance.duelType != Duel.DuelType.Two)
         {
             isBot = true;
         }

@@ -145,7 +145,7 @@ public class FunPatternPickerCtrl : MonoBehaviour
         playSound();
 
         if (onSettingChanged != null)
-            onSettingChanged(isDoublePlayerMirror, false);
+            onSettingChanged(isDoublePlayerMirror, SaveData.getInstance().settingSaveData.isLeftCtrl);
     }
 
     void updateDoubleMirror()

@@ -52,11 +52,15 @@ namespace UI.MainUI
 
 
         /// <summary>
-        /// Re-reads the saved name each time the panel is shown, so an edit made elsewhere appears.
+        /// Re-reads player 1's saved name each time the panel is shown, so an edit made elsewhere
+        /// appears.
         /// </summary>
         void OnEnable()
         {
-            refreshPlayerName();
+            if (this.playerType == PlayerType.Player1)
+            {
+                refreshPlayerName();
+            }
         }
 
         /// <summary>
