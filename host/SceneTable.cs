@@ -60,6 +60,7 @@ namespace Host
                 Canvas();
                 Camera();
             });
+            RegisterDuel();
         }
 
         /// <summary>A root object carrying T.</summary>
