@@ -45,7 +45,7 @@ public class BuyGoldCtrl : MonoBehaviour
         UnityEngine.Debug.Log("Enter Refresh");
 
         // The disabled button always shows the current amount, whichever button ends up visible.
-        disabledBuyBtn.GetComponentInChildren<Text>().text = getGoldReceived().ToString();
+        disabledBuyBtn.GetComponentInChildren<Text>(true).text = getGoldReceived().ToString();
         // Exactly one of the buy and disabled buttons is shown, depending on whether purchases
         // remain.
         if (!GoldManager.getInstance().canBuyGold())
