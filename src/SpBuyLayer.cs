@@ -29,9 +29,14 @@ public class SpBuyLayer : MonoBehaviour
     void Start()
     {
         AdManagerAlnovik.getInstance().EnterAdScenario("sp_buy");
-        // The handler stays on the shared ad manager and nothing here removes it, so isBuySP has
-        // to filter rewards meant for other screens.
+        // The shared ad manager raises rewards meant for other screens too, so isBuySP has to
+        // filter them; OnDestroy removes the handler.
         AdManagerAlnovik.getInstance().onAdRewarded += handleRewardSP;
+    }
+
+    private void OnDestroy()
+    {
+        AdManagerAlnovik.getInstance().onAdRewarded -= handleRewardSP;
     }
 
     private void Update()
