@@ -167,7 +167,7 @@ namespace Pack
 
         public void onSkinAccepted(Suit suit)
         {
-			selectItem (suit.getDressTmpUnionID ());
+			selectItem (suit.dressIndex > 0 ? suit.getDressTmpUnionID () : suit.avatarIndex);
         }
 
         public void show()

@@ -151,7 +151,7 @@ namespace UI
             Common.Effect.rebound(getBtn, () =>
             {
                 //如果已经解锁就直接返回
-                if (Skin.SkinManager.getInstance().checkSkinIsUnlock(acceptSuit.getDressTmpUnionID()))
+                if (Skin.SkinManager.getInstance().checkSkinIsUnlock(acceptSuit.dressIndex > 0 ? acceptSuit.getDressTmpUnionID() : acceptSuit.avatarIndex))
                 {
                     return;
                 }
@@ -176,7 +176,7 @@ namespace UI
             // Clearing the flag first means a repeated reward event cannot unlock twice.
             isAccepting = false;
 
-            int skinNum = acceptSuit.getDressTmpUnionID();
+            int skinNum = acceptSuit.dressIndex > 0 ? acceptSuit.getDressTmpUnionID() : acceptSuit.avatarIndex;
 
             Skin.SkinManager.getInstance().unlockNewSkin(skinNum);
             global::Common.WaterLogger.Log(TAG, string.Format("handleSkinAccept() - {0}", skinNum));
