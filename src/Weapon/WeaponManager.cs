@@ -82,8 +82,7 @@ namespace Weapon
 			if (SaveData.getInstance ().weaponVideoTimes.Count < ConfigsManager.getInstance ().weaponConfig.weapons.Count) {
 				int oldCount = SaveData.getInstance ().weaponVideoTimes.Count;
 				for (int i = ConfigsManager.getInstance ().weaponConfig.weapons.Count, j = oldCount; j < i; j++) {
-					// Padding uses vTrial, not the vTimes used in the first fill above.
-					SaveData.getInstance ().weaponVideoTimes.Add (ConfigsManager.getInstance ().weaponConfig.getWeapon (j).vTrial);
+					SaveData.getInstance ().weaponVideoTimes.Add (ConfigsManager.getInstance ().weaponConfig.getWeapon (j).vTimes);
 				}
 				SaveData.getInstance ().save ();
 			}
@@ -200,12 +199,11 @@ namespace Weapon
 
         public int getRandomWeapon(bool exWeapon = false)
         {
-            // The index is drawn from unlockedList, but a redraw uses the config weapon count, so
-            // unlockedList must be at least that long for the read below to stay in range.
+            // Draws an owned weapon, redrawing weapon 31 unless exWeapon.
             int index = UnityEngine.Random.Range(0, unlockedList.Count);
             if (!exWeapon) {
-                while (index == 31) {
-                    index = UnityEngine.Random.Range(0, ConfigsManager.getInstance().weaponConfig.weapons.Count);
+                while (unlockedList[index] == 31) {
+                    index = UnityEngine.Random.Range(0, unlockedList.Count);
                 }
             }
             return unlockedList[index];
