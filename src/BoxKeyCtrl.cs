@@ -44,12 +44,11 @@ public class BoxKeyCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// It updates the count for whichever box type the event carries, even one different from the
-    /// box type on display.
+    /// Any box type's key change redraws the count of the box type on display.
     /// </summary>
     private void refresh(BoxType t)
     {
-        num.text = TreasureManager.getInstance().getKeysByBoxType(t).ToString();
+        num.text = TreasureManager.getInstance().getKeysByBoxType(boxType).ToString();
     }
 
     public void btnBuy()

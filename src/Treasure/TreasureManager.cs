@@ -189,6 +189,7 @@ namespace Treasure
             }
             // Records key use with the key's gold price as its value.
             StatUtil.use(t == BoxType.Silver ? "Key_1" : "Key_2", 1, getBuyKeyCost(t));
+            keyRefreshEvent.Invoke(t);
             return true;
         }
 
