@@ -5,6 +5,7 @@ using Lean.Localization;
 using UI;
 using UI.MainUI;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Host
@@ -90,7 +91,18 @@ namespace Host
             pack.boardAnimates = new List<Animation> { Child<Animation>(pack.transform, "BoardLeft"), Child<Animation>(pack.transform, "BoardRight") };
             pack.weaponPacks = new List<Pack.WeaponPackView> { Child<Pack.WeaponPackView>(pack.transform, "WeaponLeft"), Child<Pack.WeaponPackView>(pack.transform, "WeaponRight") };
             pack.skinPacks = new List<Pack.SkinPackView> { Child<Pack.SkinPackView>(pack.transform, "SkinLeft"), Child<Pack.SkinPackView>(pack.transform, "SkinRight") };
+            // the boards' choices reach the page's handlers, as the scene's persistent listeners do
+            foreach (var view in pack.weaponPacks) Listen(view.packChooseEvent, page, "chooseWeaponEvent");
+            foreach (var view in pack.skinPacks) Listen(view.packChooseEvent, page, "chooseSkinEvent");
+            pack.skinPacks.ForEach(view => view.newSkinDialog = Resources.Load<GameObject>("Prefabs/UI/NewSkinDialog"));
             return page.gameObject;
+        }
+
+        /// <summary>Adds page.method (when the page has it) as a listener of a board's choice event.</summary>
+        static void Listen(Pack.PackChooseEvent choice, Component page, string method)
+        {
+            var m = page.GetType().GetMethod(method);
+            if (m != null) choice.AddListener((UnityAction<bool, int>)m.CreateDelegate(typeof(UnityAction<bool, int>), page));
         }
 
         /// <summary>The treasure page's per-box lists (silver, gold), indexed by BoxType.</summary>
@@ -98,8 +110,13 @@ namespace Host
         {
             foreach (var list in new[] { "containers", "packs", "selectedStates", "redPoints" })
                 Set(page, list, Blanks(page.transform, list, 2));
+            page.containers.ForEach(box => box.AddComponent<UI.Common.GridLayoutScroll>()); // scrolls to a chosen item
             // the open button's animators: free, silver key, gold key
             Child<OpenTreasureBoxBtnCtrl>(page.transform, "OpenButton").animators = Blanks(page.transform, "animator", 3);
+            // the detail: its outline colours, indexed by quality 1..4, and its title's outline
+            var detail = Child<TreasureDetail>(page.transform, "TreasureDetail");
+            detail.outlineColores = new List<Color>(new Color[5]);
+            Child<Outline>(detail.transform, "title");
             return page.gameObject;
         }
 
