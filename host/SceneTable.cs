@@ -58,6 +58,7 @@ namespace Host
                 Canvas();
                 Camera();
             });
+            RegisterSettle();
         }
 
         /// <summary>A root object carrying T.</summary>

@@ -37,8 +37,8 @@ public class GameEndCtrl : MonoBehaviour {
         {
             timeToReset--;
             // At 2 the round ends and the scene reloads. In Level mode showLevelEndMessage has
-            // already run at 40 and loaded its own scene.
-            if (timeToReset == 2)
+            // already ended the round at 40, and its dialog loads the next scene.
+            if (timeToReset == 2 && GameManager.Instance.duelType != DuelType.Level)
             {
                 GameManager.Instance.endRound();
                 SceneManager.LoadScene(SceneManager.GetActiveScene().name);
@@ -189,8 +189,7 @@ public class GameEndCtrl : MonoBehaviour {
 
     private void showLevelEndMessage()
     {
-        // endRound is called here at tick 40 and again at tick 2 in FixedUpdate if no scene load
-        // from this method happens first.
+        // In Level mode the round ends here at tick 40; tick 2 is skipped.
         GameManager.Instance.endRound();
         
         var data = GameManager.Instance.duelData as LevelPatternDuelData;

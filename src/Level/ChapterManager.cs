@@ -43,12 +43,12 @@ namespace Level
         }
 
         /// <summary>
-        /// The current chapter is at index unlocked count + 1 in the config list, so running past
-        /// the last chapter throws.
+        /// The current chapter is at index unlocked count + 1 in the config list, and stays at the
+        /// last chapter once every chapter is unlocked.
         /// </summary>
         public ChapterConfig.Chapter getCurrentChapter()
         {
-            var chapterIndex = SaveData.getInstance().levelSaveData.unlockChapterList.Count + 1;
+            var chapterIndex = System.Math.Min(SaveData.getInstance().levelSaveData.unlockChapterList.Count + 1, getChapterCount() - 1);
             return getChapter(chapterIndex);
         }
 
