@@ -97,6 +97,56 @@ namespace Tests
             Isolated.NoErrors();
         }
 
+        [Fact]
+        public void J6_ChapterRewardByVideoIsClaimedOnce()
+        {
+            if (Isolated.Run(this)) return;
+            SaveData.getInstance().Guide = 3;
+            BootTests.Boot(3);
+            var chapter = ConfigsManager.getInstance().chapterConfig.getChapter(1);
+            var gold = GoldManager.getInstance();
+            int before = gold.getGold(), closed = 0;
+            Assert.True(Weapon.WeaponManager.getInstance().isLocked(chapter.rewardWeapon));
+            ChapterRewardDialogCtrl.show(1, () => closed++);
+            EngineLoop.Run(1);
+            Object.FindObjectOfType<ChapterRewardDialogCtrl>().getAll();
+            EngineLoop.Run(30);
+            // acceptReward pays the gold, the extra gold and the weapon; the dialog adds the gold again.
+            Assert.Equal(before + 2 * chapter.rewardGold + chapter.rewardGoldEx, gold.getGold());
+            Assert.False(Weapon.WeaponManager.getInstance().isLocked(chapter.rewardWeapon));
+            Assert.True(ChapterManager.getInstance().hasAcceptedReward(1));
+            Assert.Equal(1, closed);
+            Assert.Null(Object.FindObjectOfType<ChapterRewardDialogCtrl>());
+            // A later video from another screen pays the chapter nothing more.
+            Ad.AdManagerAlnovik.getInstance().showRewardVideo(Ad.AdConfig.AD_ID_REWARD);
+            EngineLoop.Run(30);
+            Assert.Equal(before + 2 * chapter.rewardGold + chapter.rewardGoldEx, gold.getGold());
+            Assert.Single(SaveData.getInstance().levelSaveData.rewardedChapterList);
+            Isolated.NoErrors();
+        }
+
+        [Fact]
+        public void J6_ResumeDialogOpensOnlyForAnArchivedRunAndRestartDropsIt()
+        {
+            if (Isolated.Run(this)) return;
+            SaveData.getInstance().Guide = 3;
+            BootTests.Boot(3);
+            OpenLevelPage();
+            EngineLoop.RunFor(1);
+            Assert.Null(Object.FindObjectOfType<ChapterResumeDialogCtrl>());
+
+            ChapterManager.getInstance().saveLevelArchive(new LevelSaveData.LevelArchive { chapterId = 1, level = 2 });
+            ChapterManager.getInstance().revive();
+            OpenLevelPage();
+            EngineLoop.RunFor(1);
+            Object.FindObjectOfType<ChapterResumeDialogCtrl>().restart();
+            EngineLoop.Run(30);
+            Assert.Null(Object.FindObjectOfType<ChapterResumeDialogCtrl>());
+            Assert.Null(ChapterManager.getInstance().getLevelArchive());
+            Assert.Equal(1, ChapterManager.getInstance().getCurrentLevelRevivedCount());
+            Isolated.NoErrors();
+        }
+
         /// <summary>Opens the failed dialog as GameEndCtrl does, in the current scene.</summary>
         static LevelFailedDialogCtrl Failed(ChapterConfig.Chapter chapter, Action revive, Action giveUp)
         {
