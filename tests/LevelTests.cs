@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Duel;
 using Gold;
 using Level;
@@ -15,6 +16,113 @@ namespace Tests
     /// <summary>J6: level mode, from the chapter page through the rounds to Settle.</summary>
     public class LevelTests
     {
+        [Fact]
+        public void J6_ChapterRunFromPickToSettleWithAResumedRound()
+        {
+            if (Isolated.Run(this)) return;
+            SaveData.getInstance().Guide = 3;
+            var scenes = BootTests.Boot(3);
+            var gm = GameManager.Instance;
+            var gold = GoldManager.getInstance();
+            var chapter = ConfigsManager.getInstance().chapterConfig.getChapter(1);
+            int sp = SaveData.getInstance().SP;
+            OpenLevelPage().go();
+            EngineLoop.RunFor(1);
+            Assert.Equal("duel", scenes.Last());
+            Assert.Equal(sp - 5, SaveData.getInstance().SP);
+            Assert.Contains(gm.map, chapter.map);
+            Assert.Contains(gm.weaponR, chapter.weaponAI);
+            Assert.Equal(chapter.aiLevel, gm.AiLevel);
+
+            // Round 1: pick a weapon, win, double the gold by video (paid once), next round.
+            int picked = Pick();
+            Assert.Equal(picked, gm.weaponB);
+            Assert.Equal((1, 1, picked), Archive());
+            int g = gold.getGold();
+            Hit(true);
+            var success = Object.FindObjectOfType<LevelSuccessResultPageCtrl>();
+            Assert.Equal(g + chapter.rewardGold, gold.getGold());
+            success.doubleGet();
+            EngineLoop.Run(30);
+            Ad.AdManagerAlnovik.getInstance().showRewardVideo(Ad.AdConfig.AD_ID_REWARD);
+            EngineLoop.Run(30);
+            Assert.Equal(g + 2 * chapter.rewardGold, gold.getGold());
+            Object.FindObjectOfType<GetGoldDialogCtrl>().continueFight();
+            EngineLoop.RunFor(1);
+            Assert.Equal(2, gm.getRound());
+
+            // Round 2 is interrupted; the level page offers the archive, which resumes round 2
+            // with its weapons and no pick.
+            picked = Pick();
+            var archive = ChapterManager.getInstance().getLevelArchive();
+            Assert.Equal((1, 2, picked), Archive());
+            SceneManager.LoadScene("Main");
+            EngineLoop.RunFor(2);
+            gm.weaponB = gm.weaponR = 0; // as after a restart: the weapons come from the archive
+            Object.FindObjectOfType<ChapterResumeDialogCtrl>().continueFight();
+            EngineLoop.RunFor(2);
+            Assert.Equal("duel", scenes.Last());
+            Assert.Null(Object.FindObjectOfType<ChapterWeaponPicker>());
+            Assert.Equal((2, picked, archive.player2Weapon, archive.map), (gm.getRound(), gm.weaponB, gm.weaponR, gm.map));
+            Assert.True(Object.FindObjectOfType<WeaponChoose>().leftWeapons[picked].activeSelf);
+
+            // Lose round 2 and revive by gold: re1 is paid and round 2 is played again.
+            gold.addGold(1000);
+            g = gold.getGold();
+            Hit(false);
+            Object.FindObjectOfType<LevelFailedDialogCtrl>().reviveByGold();
+            EngineLoop.RunFor(1);
+            Assert.Equal(g - ConfigsManager.getInstance().systemConfig.re1, gold.getGold());
+            Assert.Equal(2, gm.getRound());
+            Pick();
+            Hit(true);
+            Object.FindObjectOfType<LevelSuccessResultPageCtrl>().continueLevel();
+            EngineLoop.RunFor(1);
+
+            // The last round: the chapter reward once, then Settle: chapter 2 is the current one and
+            // chapter 1's reward map is unlocked.
+            Assert.Equal(chapter.num, gm.getRound());
+            Pick();
+            Hit(true);
+            Object.FindObjectOfType<ChapterRewardDialogCtrl>().getAll();
+            EngineLoop.RunFor(1);
+            Assert.Equal("Settle", scenes.Last());
+            Assert.Single(SaveData.getInstance().levelSaveData.rewardedChapterList);
+            Assert.NotNull(Object.FindObjectOfType<ChapterSuccessSettlePageCtrl>());
+            Assert.Equal(2, ChapterManager.getInstance().getCurrentChapter().id);
+            Assert.True(Map.MapManager.getInstance().isUnlock(chapter.rewardMap));
+            Assert.Null(ChapterManager.getInstance().getLevelArchive());
+            Assert.Equal(4, SaveData.getInstance().duelSaveData.levelRounds);
+            Isolated.NoErrors();
+        }
+
+        [Fact]
+        public void J6_GivingUpSettlesWithTheBestRoundRecord()
+        {
+            if (Isolated.Run(this)) return;
+            SaveData.getInstance().Guide = 3;
+            var scenes = BootTests.Boot(3);
+            OpenLevelPage().go();
+            EngineLoop.RunFor(1);
+            Pick();
+            Hit(true);
+            Object.FindObjectOfType<LevelSuccessResultPageCtrl>().continueLevel();
+            EngineLoop.RunFor(1);
+            Pick();
+            Hit(false);
+            Object.FindObjectOfType<LevelFailedDialogCtrl>().close();
+            EngineLoop.RunFor(1);
+            Assert.Equal("Settle", scenes.Last());
+            Assert.NotNull(Object.FindObjectOfType<ChapterFailedSettlePageCtrl>());
+            Assert.Equal(1, ChapterManager.getInstance().getCurrentChapterMaxPassedLevel());
+            Assert.False(ChapterManager.getInstance().isUnlock(1));
+            Assert.Null(ChapterManager.getInstance().getLevelArchive());
+            Object.FindObjectOfType<ChapterFailedSettlePageCtrl>().back();
+            EngineLoop.RunFor(1);
+            Assert.Equal("Main", scenes.Last());
+            Isolated.NoErrors();
+        }
+
         [Fact]
         public void J6_RevivePricesRiseRe1Re2Re3AndResetWhenTheChapterEnds()
         {
@@ -145,6 +253,33 @@ namespace Tests
             Assert.Null(ChapterManager.getInstance().getLevelArchive());
             Assert.Equal(1, ChapterManager.getInstance().getCurrentLevelRevivedCount());
             Isolated.NoErrors();
+        }
+
+        /// <summary>Picks the first of the three weapons the level picker offers; returns it.</summary>
+        static int Pick()
+        {
+            var picker = Object.FindObjectOfType<ChapterWeaponPicker>();
+            EngineLoop.RunFor(2);
+            picker.slots[0].btnSelected();
+            EngineLoop.RunFor(1);
+            return GameManager.Instance.weaponB;
+        }
+
+        /// <summary>The level archive as (chapter, round, player 1's weapon).</summary>
+        static (int, int, int) Archive()
+        {
+            var a = ChapterManager.getInstance().getLevelArchive();
+            return (a.chapterId, a.level, a.player1Weapon);
+        }
+
+        /// <summary>A head hit: player 1's weapon on the AI's head, or the AI's on player 1's; runs to tick 40.</summary>
+        static void Hit(bool won)
+        {
+            var gm = GameManager.Instance;
+            var head = GameObject.Find(won ? "Player2/Tete d" : "Player1/Tete").GetComponent<Collider2D>();
+            var weapon = GameObject.Find(won ? "Player1/Weapon " + gm.weaponB : "Player2/Weapon " + gm.weaponR).GetComponent<Collider2D>();
+            Physics2DContacts.Collide(head, weapon);
+            EngineLoop.RunFor(4);
         }
 
         /// <summary>Opens the failed dialog as GameEndCtrl does, in the current scene.</summary>
