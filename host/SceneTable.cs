@@ -61,6 +61,7 @@ namespace Host
                 Canvas();
                 Camera();
             });
+            RegisterSettle();
             RegisterDuel();
         }
 
