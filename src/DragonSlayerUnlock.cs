@@ -32,7 +32,10 @@ public class DragonSlayerUnlock : MonoBehaviour
         // Destroy is deferred to the end of the frame, so the RankManager call after it still
         // runs.
         GameObject.Destroy(this.gameObject);
-        RankManager.getInstance().canUnlockDragonSlayer();
+        if (RankManager.getInstance().canUnlockDragonSlayer())
+        {
+            Weapon.WeaponManager.getInstance().unlock(31);
+        }
     }
 
     public static GameObject Load()

@@ -59,8 +59,10 @@ namespace UI.MainUI
 
             if (SaveData.getInstance().DragonSlayerShow == 0 || RankManager.getInstance().canUnlockDragonSlayer())
             {
-                RankManager.getInstance().isDragonSlayerUnlock();
-
+                if (!RankManager.getInstance().isDragonSlayerUnlock())
+                {
+                    DragonSlayerUnlock.Load().transform.SetParent(GameObject.Find("Canvas/ToastUI").transform, false);
+                }
             }
 
             // Makes sure the shared game state is in ranked mode before the saved ranked data is
@@ -156,6 +158,7 @@ namespace UI.MainUI
 
             GameManager.Instance.duelType = Duel.DuelType.Rank;
             GameManager.Instance.duelData = duelData;
+            GameManager.Instance.backPageType = GameManager.PageType.RANK_PATTERN_PAGE;
             GameManager.Instance.rankSet();
             GameManager.Instance.startDuel();
 
