@@ -83,6 +83,7 @@ public class ResultPage : MonoBehaviour
             // Rank state is set and the duel scene is loaded before the round win counters are
             // reset.
             gameManager.rankSet();
+            gameManager.startDuel();
 
             SceneManager.LoadScene("duel");
 
