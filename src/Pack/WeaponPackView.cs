@@ -37,8 +37,6 @@ namespace Pack
         private GameObject packItem;
         //决斗数据
         private IDuelData duelData;
-        //选择武器数量
-        private int weaponSelectedCount;
         //是否已经打开页面
         private bool showed;
 
@@ -176,7 +174,7 @@ namespace Pack
             else if (isLock == false && isOn == true)
             {
                 //检查排位武器数量是否已满
-                if (isLeft == true && isFunMode() == false && checkRankWeaponUsed() == true)
+                if (isLeft == true && isFunMode() == false && getSelectedWeaponCount() > ConfigsManager.getInstance().systemConfig.divisionWeaponLimit)
                 {
                     if (duelType == DuelType.Level)
                     {
@@ -186,8 +184,6 @@ namespace Pack
                     {
                         NoticeMessage.showNotices("Division/Title8");
                     }
-                    // Turning the toggle off calls selected again with isOn false, which lowers
-                    // the count; together with the increment below the net change is zero.
                     getPackItem(index).gameObject.GetComponent<Toggle>().isOn = false;
                 }
                 else
@@ -195,13 +191,6 @@ namespace Pack
                     //通知武器选择
                     packChooseEvent.Invoke(isLeft, index);
                 }
-
-                // The count rises for every new selection, including one rejected above.
-                weaponSelectedCount++;
-            }
-            else if (isLock == false && isOn == false)
-            {
-                weaponSelectedCount--;
             }
         }
 
@@ -350,9 +339,7 @@ namespace Pack
         //检查是否选择了足够数量的武器
         private bool checkRankWeaponUsed()
         {
-            // Uses the running count rather than counting toggles, so it matches only when exactly
-            // the limit is selected.
-            return weaponSelectedCount == ConfigsManager.getInstance().systemConfig.divisionWeaponLimit;
+            return getSelectedWeaponCount() == ConfigsManager.getInstance().systemConfig.divisionWeaponLimit;
         }
 
         //保存排位赛武器
@@ -416,14 +403,13 @@ namespace Pack
         private void autoSetRankWeapons()
         {
             // e.g. a limit of 5 with 2 selected adds 3 unlocked weapons in list order.
-            int num = ConfigsManager.getInstance().systemConfig.divisionWeaponLimit - weaponSelectedCount;
+            int num = ConfigsManager.getInstance().systemConfig.divisionWeaponLimit - getSelectedWeaponCount();
             foreach (PackItem item in weapons)
             {
                 Toggle tog = item.GetComponent<Toggle>();
                 if (tog.isOn == false && WeaponManager.getInstance().isLocked(item.index) == false)
                 {
                     tog.interactable = true;
-                    // Setting isOn raises selected events, which also move weaponSelectedCount.
                     tog.isOn = true;
                     num--;
                 }

@@ -76,8 +76,7 @@ namespace Weapon
                 {
                     list.Add(allWeaponList[i]);
                 }
-                // GetRange(0, 10) needs at least 10 entries, so a limit below 10 throws.
-                SaveData.getInstance().duelWeaponList = list.GetRange(0, 10);
+                SaveData.getInstance().duelWeaponList = list;
             }
         }
 
