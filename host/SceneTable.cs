@@ -42,7 +42,7 @@ namespace Host
                 {
                     Pack(Child<FunPatternPageCtrl>(canvas, "FunPatternPage"), "Image SA", Duel.DuelType.One),
                     Pack(Child<LevelPatternPageCtrl>(canvas, "LevelPatternPage"), "SA", Duel.DuelType.Level),
-                    Pack(Child<RankPatternPageCtrl>(canvas, "RankPatternPage"), "SA", Duel.DuelType.Rank),
+                    RankExtras(Pack(Child<RankPatternPageCtrl>(canvas, "RankPatternPage"), "SA", Duel.DuelType.Rank)),
                     Treasure(Child<TreasureBoxPattenPage>(canvas, "TreasureBoxPage")),
                 };
                 pages.ForEach(page => page.SetActive(false));
@@ -58,6 +58,7 @@ namespace Host
                 Canvas();
                 Camera();
             });
+            RegisterRank();
         }
 
         /// <summary>A root object carrying T.</summary>
