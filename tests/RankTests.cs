@@ -1,0 +1,194 @@
+using System.Collections.Generic;
+using System.Linq;
+using Pack;
+using Rank;
+using UI;
+using UI.RankUI;
+using UnityEngine;
+using UnityEngine.UI;
+using Weapon;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>J7 and J8: ranked sessions, their scoring rules, buffs, division rewards and Dragon Slayer.</summary>
+    public class RankTests
+    {
+        /// <summary>Boots into Main with the rank mode open (7 weapons owned) and opens the rank page.</summary>
+        static RankManager OpenRankPage(int rankPoint = 0)
+        {
+            SaveData.getInstance().Guide = 3;
+            SaveData.getInstance().rankPoint = rankPoint;
+            BootTests.Boot(3);
+            WeaponManager.getInstance().unlock(3);
+            WeaponManager.getInstance().unlock(9);
+            MainRouteCtrl.GetMainRouteCtrl().showRankPatternPage();
+            EngineLoop.Run(30);
+            return RankManager.getInstance();
+        }
+
+        [Fact]
+        public void J8_GloryByVideoDoublesWinPointsAndAegisKeepsPointsOnALoss()
+        {
+            if (Isolated.Run(this)) return;
+            var rank = OpenRankPage();
+            var page = Object.FindObjectOfType<RankPage>();
+            Assert.True(page.honer[1].activeSelf); // Glory off
+            page.btnActiveHoner();
+            EngineLoop.Run(2);
+            Object.FindObjectOfType<RankBuffRewardVideo>().btnVideo();
+            EngineLoop.RunFor(1.5f);
+            Assert.Null(Object.FindObjectOfType<RankBuffRewardVideo>());
+            Assert.True(page.honer[0].activeSelf && !page.honer[1].activeSelf); // Glory on
+            Assert.False(rank.getRankBuffByType(RankBuffType.KratosGlory).Over());
+
+            // 7 weapons owned: x1.14, Glory: +1. A first win is 20 points: ceil(20 * 2.14) = 43.
+            rank.gameStart();
+            rank.win();
+            Assert.Equal(43, rank.getCurrRankPoint());
+            Assert.False(rank.getRankBuffByType(RankBuffType.KratosGlory).Over()); // a timed buff lasts its 30 minutes
+
+            page.btnActiveShelter();
+            EngineLoop.Run(2);
+            Object.FindObjectOfType<RankBuffRewardVideo>().btnVideo();
+            EngineLoop.RunFor(1.5f);
+            rank.loss();
+            Assert.Equal(43, rank.getCurrRankPoint());
+            Assert.Single(rank.GetRankPointInfos());
+            Assert.Equal(2, Host.SceneTable.Ads.RewardVideosShown);
+            Isolated.NoErrors();
+        }
+
+        [Fact]
+        public void J8_DivisionRewardIsQueuedOnPromotionAndClaimedOnce()
+        {
+            if (Isolated.Run(this)) return;
+            var rank = OpenRankPage(490);
+            Assert.False(rank.canReveiveReward(1));
+            rank.gameStart();
+            rank.win(); // 490 + 23: division 6 queues reward 1 (1 gold key, 400 gold)
+            Assert.Equal(6, rank.getCurrRank());
+            Assert.True(rank.canReveiveReward(1));
+
+            var ctrl = Object.FindObjectOfType<UI.MainUI.RankPatternPageCtrl>();
+            ctrl.openReward();
+            EngineLoop.RunFor(1);
+            var dialog = Object.FindObjectOfType<DivisionRewardDialogCtrl>();
+            Assert.True(dialog.gameObject.activeInHierarchy);
+            var items = Object.FindObjectsOfType<DivisionRewardItemCtrl>();
+            Assert.Equal(6, items.Length); // one row a reward, division icons 1..7
+            int gold = Gold.GoldManager.getInstance().getGold();
+            int keys = Treasure.TreasureManager.getInstance().getKeysByBoxType(Treasure.BoxType.Gold);
+            items[0].receive();
+            EngineLoop.RunFor(1);
+            Assert.Equal(gold + 400, Gold.GoldManager.getInstance().getGold());
+            Assert.Equal(keys + 1, Treasure.TreasureManager.getInstance().getKeysByBoxType(Treasure.BoxType.Gold));
+            items[0].receive();
+            EngineLoop.RunFor(1);
+            rank.receiveReward(1);
+            Assert.Equal(gold + 400, Gold.GoldManager.getInstance().getGold());
+            Assert.True(rank.hasReceivedReward(1));
+            Assert.False(rank.canReveiveReward());
+            Isolated.NoErrors();
+        }
+
+        [Fact]
+        public void J7_PointsFollowWinStreaksLossStreaksProtectionAndDivisions()
+        {
+            if (Isolated.Run(this)) return;
+            SaveData.getInstance().Guide = 3;
+            SaveData.getInstance().rankPoint = 110; // division 2 of Bronze, no protection
+            BootTests.Boot(3);
+            var rank = RankManager.getInstance();
+            Assert.Equal(2, rank.getCurrRank());
+            rank.gameStart();
+            rank.loss(); // -20
+            Assert.Equal(90, rank.getCurrRankPoint());
+            Assert.Equal(1, rank.getCurrRank());
+            rank.loss(); // -25 kept back: division 1 protects its points
+            Assert.Equal(90, rank.getCurrRankPoint());
+            rank.win(); // a loss ends the streak: 20 again, x1.1 for 5 weapons owned
+            Assert.Equal(112, rank.getCurrRankPoint());
+            Assert.Equal(2, rank.getCurrRank());
+            rank.win(); // streak of 2: ceil(25 * 1.1)
+            Assert.Equal(140, rank.getCurrRankPoint());
+            Assert.Equal(new[] { -20, -25, 25, 22, 28 }, rank.GetRankPointInfos().Select(i => i.rankPoint));
+            Assert.Equal(RankPointType.Protect, rank.GetRankPointInfos()[2].rpt);
+            Assert.Equal(30, rank.ballteEndScore());
+            Assert.Equal(12, rank.getRankAddRate()); // ceil(5 / 45 * 100)
+            Assert.False(rank.isBattleWin());
+            Assert.False(rank.canReveiveReward());
+            Isolated.NoErrors();
+        }
+
+        [Fact]
+        public void J7_PointsStopAtTheLastDivisionsMax()
+        {
+            if (Isolated.Run(this)) return;
+            SaveData.getInstance().Guide = 3;
+            SaveData.getInstance().rankPoint = 3480;
+            BootTests.Boot(3);
+            var rank = RankManager.getInstance();
+            rank.gameStart();
+            rank.win();
+            Assert.Equal(3500, rank.getCurrRankPoint());
+            Assert.Equal(35, rank.getCurrRank());
+            Isolated.NoErrors();
+        }
+
+        [Fact]
+        public void J7_RankedWeaponBoardCountsTheTickedWeaponsUpToTheLimit()
+        {
+            if (Isolated.Run(this)) return;
+            OpenRankPage();
+            DuelWeaponManager.getInstance().setRankUsedWeapons(new List<int> { 1, 2, 4, 5, 7 });
+            var pack = Object.FindObjectsOfType<WeaponAndSkinPack>().Single(p => p.duelType == Duel.DuelType.Rank);
+            pack.pickers[0].isOn = true;
+            pack.showBoard(true);
+            EngineLoop.Run(10);
+            var view = pack.weaponPacks[0];
+            Toggle Tick(int id) => view.GetComponentsInChildren<PackItem>(true).Single(i => i.index == id).GetComponent<Toggle>();
+            Assert.True(Tick(7).isOn);
+            Tick(3).isOn = true; // a sixth weapon is refused
+            Assert.False(Tick(3).isOn);
+            Tick(1).isOn = false;
+            Tick(3).isOn = true;
+            Assert.True(Tick(3).isOn);
+            view.saveRankSelectedWeapon();
+            Assert.Equal(new[] { 2, 3, 4, 5, 7 }, DuelWeaponManager.getInstance().getDuelWeapons().OrderBy(i => i));
+            Isolated.NoErrors();
+        }
+
+        [Fact]
+        public void J8_DragonSlayerPromptGrantsWeapon31OnlyAtRankLevel7()
+        {
+            if (Isolated.Run(this)) return;
+            var rank = OpenRankPage();
+            var prompt = Object.FindObjectOfType<DragonSlayerUnlock>();
+            Assert.False(prompt.button.interactable);
+            prompt.btnGet();
+            EngineLoop.Run(2);
+            Assert.True(WeaponManager.getInstance().isLocked(31));
+            Assert.Equal(1, SaveData.getInstance().DragonSlayerShow);
+
+            // Shown once below level 7.
+            MainRouteCtrl.GetMainRouteCtrl().showRankPatternPage();
+            EngineLoop.Run(2);
+            Assert.Null(Object.FindObjectOfType<DragonSlayerUnlock>());
+
+            rank.addRankPoint(2700); // ceil(2700 * 1.14) = 3078: Challenger, level 7
+            Assert.Equal(7, rank.getRankLevel());
+            MainRouteCtrl.GetMainRouteCtrl().showRankPatternPage();
+            EngineLoop.Run(2);
+            prompt = Object.FindObjectOfType<DragonSlayerUnlock>();
+            Assert.True(prompt.button.interactable);
+            prompt.btnGet();
+            EngineLoop.Run(2);
+            Assert.False(WeaponManager.getInstance().isLocked(31));
+            MainRouteCtrl.GetMainRouteCtrl().showRankPatternPage();
+            EngineLoop.Run(2);
+            Assert.Null(Object.FindObjectOfType<DragonSlayerUnlock>());
+            Isolated.NoErrors();
+        }
+    }
+}
