@@ -93,6 +93,69 @@ namespace Tests
         }
 
         [Fact]
+        public void J7_FiveRankedBattlesScoreInTheRankSceneWhichPaysAndContinues()
+        {
+            if (Isolated.Run(this)) return;
+            var scenes = new List<string>();
+            EngineLoop.SceneLoaded += scenes.Add;
+            var rank = OpenRankPage(480); // division 5, the last of Bronze
+            DuelWeaponManager.getInstance().setRankUsedWeapons(new List<int> { 1, 2, 4, 5, 7 });
+            int sp = SaveData.getInstance().SP;
+            Object.FindObjectOfType<RankPage>().btnGo();
+            EngineLoop.RunFor(1.5f);
+            var gm = GameManager.Instance;
+            Assert.Equal("duel", scenes.Last());
+            Assert.Equal(sp - 5, SaveData.getInstance().SP);
+            Assert.Equal(GameManager.PageType.RANK_PATTERN_PAGE, gm.backPageType);
+            Assert.Contains(gm.weaponB, new[] { 1, 2, 4, 5, 7 });
+
+            foreach (bool win in new[] { true, true, false, true, false })
+            {
+                if (win) Physics2DContacts.Collide(Part("Player2/Tete d"), Part("Player1/Weapon " + gm.weaponB));
+                else Physics2DContacts.Collide(Part("Player1/Tete"), Part("Player2/Weapon " + gm.weaponR));
+                EngineLoop.RunFor(5);
+            }
+            Assert.Equal("Rank", scenes.Last());
+            Assert.Equal(5, scenes.Count(s => s == "duel"));
+            // x1.14 for 7 weapons: +23, +ceil(25 * 1.14) = 29, -20, +23, -20; 503 is division 6 (Silver).
+            Assert.Equal(new[] { 23, 29, -20, 23, -20 }, rank.GetRankPointInfos().Select(i => i.rankPoint));
+            Assert.Equal(515, rank.getCurrRankPoint());
+            Assert.Equal(6, rank.getCurrRank());
+            Assert.True(rank.canReveiveReward(1));
+            var result = Object.FindObjectOfType<ResultPage>();
+            Assert.Equal("SuccessResultPage(Clone)", result.name);
+            Assert.Equal("+35", result.transform.Find("RankInfo/Rank Bar/ScorePanel/DivisionScore/Score").GetComponent<Text>().text);
+            result.showScoreDetail(); // lines: first win *2, double win, first defeat *2
+            EngineLoop.Run(2);
+            Assert.Equal(3, Object.FindObjectOfType<ScoreDetailDialogCtrl>().GetComponentsInChildren<Transform>(true).Count(t => t.name == "Desc"));
+
+            // 3 wins at Silver's 30 gold, doubled by the video, paid once.
+            int gold = Gold.GoldManager.getInstance().getGold();
+            Object.FindObjectOfType<UI.Dialog.SummaryRewardDialogCtrl>().getAll();
+            EngineLoop.RunFor(1);
+            Ad.AdManagerAlnovik.getInstance().showRewardVideo(Ad.AdConfig.AD_ID_REWARD);
+            EngineLoop.RunFor(1);
+            Assert.Equal(gold + 180, Gold.GoldManager.getInstance().getGold());
+            Object.FindObjectOfType<GetGoldDialogCtrl>().continueFight();
+            EngineLoop.RunFor(11);
+            Assert.NotNull(Object.FindObjectOfType<RankUpperLayer>()); // Bronze to Silver
+
+            result.continueDuel();
+            EngineLoop.RunFor(1);
+            Assert.Equal("duel", scenes.Last());
+            Assert.Equal(sp - 10, SaveData.getInstance().SP);
+            Assert.Equal(1, gm.getRound());
+            Assert.Equal(0, rank.getBattleIndex());
+            Assert.Empty(rank.GetRankPointInfos());
+            Isolated.NoErrors();
+        }
+
+        static Collider2D Part(string path)
+        {
+            return GameObject.Find(path).GetComponent<Collider2D>();
+        }
+
+        [Fact]
         public void J7_PointsFollowWinStreaksLossStreaksProtectionAndDivisions()
         {
             if (Isolated.Run(this)) return;
