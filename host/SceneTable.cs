@@ -43,7 +43,7 @@ namespace Host
                 {
                     Pack(Child<FunPatternPageCtrl>(canvas, "FunPatternPage"), "Image SA", Duel.DuelType.One),
                     Pack(Child<LevelPatternPageCtrl>(canvas, "LevelPatternPage"), "SA", Duel.DuelType.Level),
-                    Pack(Child<RankPatternPageCtrl>(canvas, "RankPatternPage"), "SA", Duel.DuelType.Rank),
+                    RankExtras(Pack(Child<RankPatternPageCtrl>(canvas, "RankPatternPage"), "SA", Duel.DuelType.Rank)),
                     Treasure(Child<TreasureBoxPattenPage>(canvas, "TreasureBoxPage")),
                 };
                 pages.ForEach(page => page.SetActive(false));
@@ -63,6 +63,7 @@ namespace Host
             });
             RegisterSettle();
             RegisterDuel();
+            RegisterRank();
         }
 
         /// <summary>A root object carrying T.</summary>
