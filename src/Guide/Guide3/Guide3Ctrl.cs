@@ -86,6 +86,7 @@ namespace Guide.Guide3
             // Taps are ignored until Update has counted one unscaled second since the tip opened.
             if (!canTouch) return;
             notice.SetActive(false);
+            header1.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
 
             guideDesc.SetActive(true);
             // The arrow sits 2 world units above the head, converted to screen space. Update keeps
