@@ -50,6 +50,7 @@ namespace Guide.Guide4
             cacheConfig();
             gameManager.AiLevel = 1;
             gameManager.duelType = Duel.DuelType.One;
+            gameManager.isOnePlayer = true;
 
             PlayerPrefs.SetString("Guide_3_TimeStamp", DateUtil.GetTimeStamp(false).ToString());
         }
