@@ -55,12 +55,8 @@ namespace Host
                 NeZha(canvas);
                 Camera();
             });
-            EngineLoop.RegisterScene("Guide1", () =>
-            {
-                Canvas();
-                Camera();
-            });
             RegisterDuel();
+            RegisterGuide();
         }
 
         /// <summary>A root object carrying T.</summary>

@@ -28,8 +28,11 @@ namespace Host
                 vs.lor = new List<BattleInfoVS> { Vs(vs.transform, "Left"), Vs(vs.transform, "Right") };
 
                 var endCtrl = Root<GameEndCtrl>("GameEndCtrl");
-                var player1 = Fighter("Player1", true, left, right, out List<GameObject> leftWeapons);
-                var player2 = Fighter("Player2", false, left, right, out List<GameObject> rightWeapons);
+                var player1 = Fighter<PlayerDirection>("Player1", true, left, right, out List<GameObject> leftWeapons);
+                var player2 = Fighter<PlayerDirection>("Player2", false, left, right, out List<GameObject> rightWeapons);
+                // the duel's head-hit detectors
+                player1.transform.Find("Tete").gameObject.AddComponent<HeadHitCtrl>();
+                player2.transform.Find("Tete d").gameObject.AddComponent<HeadHitCtrl>();
                 Set(endCtrl, "header1", player1.transform.Find("Tete").gameObject);
                 Set(endCtrl, "header2", player2.transform.Find("Tete d").gameObject);
                 Set(endCtrl, "deadCtrlList", new List<DeadCtrl> { player1.GetComponent<DeadCtrl>(), player2.GetComponent<DeadCtrl>() });
@@ -59,12 +62,11 @@ namespace Host
         }
 
         /// <summary>
-        /// A fighter: its head "Tete" (with the head-hit detector), body "Corps", hand "bout" moved by
-        /// its PlayerDirection, feet "pied 1/2" and hands "main 1/2"; Player2's names end in "d"
-        /// and its hand is "bout2". Its weapons, indexed by id, strike on layer 11 (Player1) or 8
+        /// A fighter: its head "Tete", body "Corps", hand "bout" moved by its TDirection, feet
+        /// "pied 1/2" and hands "main 1/2"; Player2's names end in "d" and its hand is "bout2". Its weapons, indexed by id, strike on layer 11 (Player1) or 8
         /// (Player2); weapon 11 is a Boot on layer 19 or 18.
         /// </summary>
-        public static GameObject Fighter(string name, bool isLeft, LeftJoystick left, RightJoystick right, out List<GameObject> weapons)
+        public static GameObject Fighter<TDirection>(string name, bool isLeft, LeftJoystick left, RightJoystick right, out List<GameObject> weapons) where TDirection : PlayerDirection
         {
             var fighter = new GameObject(name);
             fighter.transform.position = new Vector3(isLeft ? -5 : 5, 0, 0);
@@ -75,11 +77,10 @@ namespace Host
             string d = isLeft ? "" : "d";
             var head = Child<Rigidbody2D>(fighter.transform, isLeft ? "Tete" : "Tete d");
             head.gameObject.AddComponent<CircleCollider2D>();
-            head.gameObject.AddComponent<HeadHitCtrl>();
             var body = Child<Rigidbody2D>(fighter.transform, isLeft ? "Corps" : "Corps d");
             foreach (var limb in new[] { "pied 1", "pied 2", "main 1", "main 2" }) Child<Rigidbody2D>(fighter.transform, limb + d);
             var hand = Child<Rigidbody2D>(fighter.transform, isLeft ? "bout" : "bout2");
-            var direction = hand.gameObject.AddComponent<PlayerDirection>();
+            var direction = hand.gameObject.AddComponent<TDirection>();
             direction.isLeftCtrl = isLeft;
             direction.AI = !isLeft;
             direction.leftJoystick = left;
