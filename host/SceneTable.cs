@@ -56,14 +56,10 @@ namespace Host
                 NeZha(canvas);
                 Camera();
             });
-            EngineLoop.RegisterScene("Guide1", () =>
-            {
-                Canvas();
-                Camera();
-            });
             RegisterSettle();
             RegisterDuel();
             RegisterRank();
+            RegisterGuide();
         }
 
         /// <summary>A root object carrying T.</summary>
