@@ -65,6 +65,7 @@ namespace Tests
             EngineLoop.RunFor(1);
             Assert.True(ai.position.x < x - 1, "the AI closes in on player 1");
 
+            gm.setTryWeapon(4);
             // Player 1's weapon hits the AI's head; the AI's later hit in the same round counts for nothing.
             Physics2DContacts.Collide(Part("Player2/Tete d"), Part("Player1/Weapon 5"));
             Physics2DContacts.Collide(Part("Player1/Tete"), Part("Player2/Weapon " + gm.weaponR));
@@ -74,6 +75,15 @@ namespace Tests
             Assert.Equal(2, gm.getRound());
             Assert.Equal(1, SaveData.getInstance().duelSaveData.funRounds);
             Assert.Equal(sp - 2, SaveData.getInstance().SP);
+            // A trial weapon (4) given in round 1 replaces the pick from round 2; its win counts
+            // for Card Master's first task, whose weapon it is.
+            Assert.Equal(0, Activity.CardMasterActivityManager.getInstance().GetTaskProgress(1));
+            // Round 2 comes within the interstitial cooldown: only round 1 showed one.
+            Assert.Equal(1, Host.SceneTable.Ads.InterstitialsShown);
+            Assert.Equal(4, gm.weaponB);
+            Physics2DContacts.Collide(Part("Player2/Tete d"), Part("Player1/Weapon 4"));
+            EngineLoop.RunFor(3);
+            Assert.Equal(1, Activity.CardMasterActivityManager.getInstance().GetTaskProgress(1));
 
             Object.FindObjectOfType<TopToolbarCtrl>().btnHome();
             EngineLoop.RunFor(1);
