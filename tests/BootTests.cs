@@ -21,6 +21,13 @@ namespace Tests
             return scenes;
         }
 
+        /// <summary>Boots a profile that has done the tutorial, so it lands in Main; returns the scenes loaded.</summary>
+        public static List<string> BootIntoMain()
+        {
+            SaveData.getInstance().Guide = 3;
+            return Boot(3);
+        }
+
         [Fact]
         public void J1_NewProfileBootsIntoTheTutorialAndSendsFirstOpenOnce()
         {

@@ -13,13 +13,6 @@ namespace Tests
     /// <summary>J4 and J5: fun duels from the fun page, and the duel's weapon and round-end rules.</summary>
     public class DuelTests
     {
-        /// <summary>Boots into Main; returns the scenes loaded.</summary>
-        static List<string> Main()
-        {
-            SaveData.getInstance().Guide = 3;
-            return BootTests.Boot(3);
-        }
-
         /// <summary>Opens Main's fun page.</summary>
         static FunPatternPageCtrl FunPage()
         {
@@ -31,7 +24,7 @@ namespace Tests
         /// <summary>A fun duel against the AI, loaded.</summary>
         static void FunDuel()
         {
-            Main();
+            BootTests.BootIntoMain();
             FunPage().go();
             EngineLoop.RunFor(1);
         }
@@ -45,7 +38,7 @@ namespace Tests
         public void J4_FunDuelAgainstAiCostsSpEndsOnHeadHitAndReloadsForRoundTwo()
         {
             if (Isolated.Run(this)) return;
-            var scenes = Main();
+            var scenes = BootTests.BootIntoMain();
             var page = FunPage();
             page.chooseWeaponEvent(true, 5);
             int sp = SaveData.getInstance().SP;
@@ -101,7 +94,7 @@ namespace Tests
         public void J5_TwoPlayerDuelBothJoysticksDriveTheirFighters()
         {
             if (Isolated.Run(this)) return;
-            var scenes = Main();
+            var scenes = BootTests.BootIntoMain();
             var page = FunPage();
             SaveData.getInstance().settingSaveData.isLeftCtrl = true;
             var picker = page.transform.Find("Image SA/ButtonGroup/FunPatternPicker").GetComponent<FunPatternPickerCtrl>();

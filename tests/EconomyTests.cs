@@ -13,12 +13,6 @@ namespace Tests
     /// <summary>J9-J14: stamina, gold, weapons, skins, maps and treasure boxes on a profile in Main.</summary>
     public class EconomyTests
     {
-        static void BootMain()
-        {
-            SaveData.getInstance().Guide = 3;
-            BootTests.Boot(3);
-        }
-
         /// <summary>Handlers on the ad manager's shared reward event.</summary>
         static int RewardListeners()
         {
@@ -52,7 +46,7 @@ namespace Tests
             SaveData.getInstance().SP = 10;
             SaveData.getInstance().LastTimeSP = DateTime.Now.AddMinutes(-11);
             SaveData.getInstance().save();
-            BootMain();
+            BootTests.BootIntoMain();
             var bar = Object.FindObjectOfType<SpBar>();
             Assert.Equal("12/30", bar.txtSP.text);
             Assert.True(bar.oPlus.activeSelf);
@@ -85,7 +79,7 @@ namespace Tests
             SaveData.getInstance().SP = 10;
             SaveData.getInstance().LastTimeSP = DateTime.Now.AddSeconds(-742); // 12 min 22 s
             SaveData.getInstance().save();
-            BootMain();
+            BootTests.BootIntoMain();
             var bar = Object.FindObjectOfType<SpBar>();
             Assert.Equal(12, SaveData.getInstance().SP);
             // What the next start reads: the new stamina and the refill clock restarted.
@@ -110,7 +104,7 @@ namespace Tests
         public void J10_GoldByVideoFiveTimesADayAtRisingTiersAndAgainNextDay()
         {
             if (Isolated.Run(this)) return;
-            BootMain();
+            BootTests.BootIntoMain();
             var display = Object.FindObjectOfType<Gold.GoldDisplayCtrl>();
             int[] tiers = { 100, 150, 200, 250, 300 };
             int gold = 0;
@@ -150,7 +144,7 @@ namespace Tests
         {
             if (Isolated.Run(this)) return;
             PlayerPrefs.SetString("player.weapons", "1,2,4,5"); // one short of the rank limit of 5
-            BootMain();
+            BootTests.BootIntoMain();
             var pack = FunBoard(0);
             Tile(pack.weaponPacks[0], 1).GetComponent<Toggle>().isOn = true;
             Tile(pack.weaponPacks[1], 2).GetComponent<Toggle>().isOn = true;
@@ -182,7 +176,7 @@ namespace Tests
         {
             if (Isolated.Run(this)) return;
             SaveData.getInstance().weaponVideoTimes = new int[7].ToList(); // saved before weapons 7.. existed
-            BootMain();
+            BootTests.BootIntoMain();
             var weapons = Weapon.WeaponManager.getInstance();
             Assert.Equal(34, SaveData.getInstance().weaponVideoTimes.Count);
             Assert.Equal(3, weapons.getWeaponVideoTimes(8));
@@ -201,7 +195,7 @@ namespace Tests
         public void J12_LockedHeadAndDressUnlockByVideoAndTheColourCycles()
         {
             if (Isolated.Run(this)) return;
-            BootMain();
+            BootTests.BootIntoMain();
             var pack = FunBoard(1);
             foreach (int skin in new[] { 13, 32 }) // a head, then a dress (dress index 6)
             {
@@ -230,7 +224,7 @@ namespace Tests
         public void J13_MapPickerWrapsShowsTheUnlockingChapterAndChaptersUnlockMaps()
         {
             if (Isolated.Run(this)) return;
-            BootMain();
+            BootTests.BootIntoMain();
             var page = MainRouteCtrl.GetMainRouteCtrl();
             page.showFunPatternPage();
             EngineLoop.Run(5);
@@ -261,7 +255,7 @@ namespace Tests
         public void J14_FreeBoxByVideoKeyBoughtWithGoldAndOpened()
         {
             if (Isolated.Run(this)) return;
-            BootMain();
+            BootTests.BootIntoMain();
             MainRouteCtrl.GetMainRouteCtrl().showTreasurePage();
             EngineLoop.RunFor(1);
             var page = MainRouteCtrl.GetMainRouteCtrl().pages[3].GetComponent<TreasureBoxPattenPage>();
@@ -297,7 +291,7 @@ namespace Tests
         public void J14_FreeBoxTimersAreOneDaySilverAndSevenDaysGold()
         {
             if (Isolated.Run(this)) return;
-            BootMain();
+            BootTests.BootIntoMain();
             var boxes = TreasureManager.getInstance();
             Assert.True(boxes.checkFreeBox(BoxType.Silver) && boxes.checkFreeBox(BoxType.Gold));
             SaveData.getInstance().silverBoxTime = DateTime.Now.AddHours(-23.5);
@@ -317,7 +311,7 @@ namespace Tests
         public void J14_WeightedPickAndOwnedItemsTurnIntoTheirGold()
         {
             if (Isolated.Run(this)) return;
-            BootMain();
+            BootTests.BootIntoMain();
             foreach (int w in new[] { 15, 16, 17, 21, 27, 28 }) Weapon.WeaponManager.getInstance().unlock(w);
             for (int s = 1; s <= 12; s++) Skin.SkinManager.getInstance().unlockNewSkin(s);
             const int opens = 300;

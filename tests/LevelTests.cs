@@ -20,8 +20,7 @@ namespace Tests
         public void J6_ChapterRunFromPickToSettleWithAResumedRound()
         {
             if (Isolated.Run(this)) return;
-            SaveData.getInstance().Guide = 3;
-            var scenes = BootTests.Boot(3);
+            var scenes = BootTests.BootIntoMain();
             var gm = GameManager.Instance;
             var gold = GoldManager.getInstance();
             var chapter = ConfigsManager.getInstance().chapterConfig.getChapter(1);
@@ -100,8 +99,7 @@ namespace Tests
         public void J6_GivingUpSettlesWithTheBestRoundRecord()
         {
             if (Isolated.Run(this)) return;
-            SaveData.getInstance().Guide = 3;
-            var scenes = BootTests.Boot(3);
+            var scenes = BootTests.BootIntoMain();
             OpenLevelPage().go();
             EngineLoop.RunFor(1);
             Pick();
@@ -127,8 +125,7 @@ namespace Tests
         public void J6_RevivePricesRiseRe1Re2Re3AndResetWhenTheChapterEnds()
         {
             if (Isolated.Run(this)) return;
-            SaveData.getInstance().Guide = 3;
-            BootTests.Boot(3);
+            BootTests.BootIntoMain();
             var sys = ConfigsManager.getInstance().systemConfig;
             var chapter = ConfigsManager.getInstance().chapterConfig.getChapter(1);
             var gold = GoldManager.getInstance();
@@ -168,8 +165,7 @@ namespace Tests
         public void J6_ChaptersUnlockInOrderWithTheirMapsAndTheLastStaysCurrent()
         {
             if (Isolated.Run(this)) return;
-            SaveData.getInstance().Guide = 3;
-            BootTests.Boot(3);
+            BootTests.BootIntoMain();
             var chapters = ChapterManager.getInstance();
             Assert.Equal(1, chapters.getCurrentChapter().id);
 
@@ -209,8 +205,7 @@ namespace Tests
         public void J6_ChapterRewardByVideoIsClaimedOnce()
         {
             if (Isolated.Run(this)) return;
-            SaveData.getInstance().Guide = 3;
-            BootTests.Boot(3);
+            BootTests.BootIntoMain();
             var chapter = ConfigsManager.getInstance().chapterConfig.getChapter(1);
             var gold = GoldManager.getInstance();
             int before = gold.getGold(), closed = 0;
@@ -237,8 +232,7 @@ namespace Tests
         public void J6_ResumeDialogOpensOnlyForAnArchivedRunAndRestartDropsIt()
         {
             if (Isolated.Run(this)) return;
-            SaveData.getInstance().Guide = 3;
-            BootTests.Boot(3);
+            BootTests.BootIntoMain();
             OpenLevelPage();
             EngineLoop.RunFor(1);
             Assert.Null(Object.FindObjectOfType<ChapterResumeDialogCtrl>());

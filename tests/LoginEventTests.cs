@@ -22,8 +22,7 @@ namespace Tests
         public void J15_NeZhaEntryOpensDayTabsWhereMissionsUnlockCompleteAndPay()
         {
             if (Isolated.Run(this)) return;
-            SaveData.getInstance().Guide = 3;
-            BootTests.Boot(3); // login day 1: group 1 unlocks and its login mission completes
+            BootTests.BootIntoMain(); // login day 1: group 1 unlocks and its login mission completes
             var nezha = NeZhaActivityManager.getInstance();
             var entry = Object.FindObjectOfType<NeZhaExtranceCtrl>();
             Assert.True(entry.gameObject.activeSelf);
@@ -73,8 +72,7 @@ namespace Tests
         public void J16_CardMasterEntryOpensTasksUnlockedDailyOrByVideoFinishedByWinsAndPaid()
         {
             if (Isolated.Run(this)) return;
-            SaveData.getInstance().Guide = 3;
-            BootTests.Boot(3); // login day 1: task 1 unlocks
+            BootTests.BootIntoMain(); // login day 1: task 1 unlocks
             var cm = CardMasterActivityManager.getInstance();
             var home = Object.FindObjectOfType<HomePageCtrl>();
             var entry = Field<CardMasterExtranceCtrl>(home, "actExtrance");
@@ -136,8 +134,7 @@ namespace Tests
         public void J15_NeZhaRules_UnlockOrderCompletionByTypeClaimOnceVisibilityAndDaysPastTheLastGroup()
         {
             if (Isolated.Run(this)) return;
-            SaveData.getInstance().Guide = 3;
-            BootTests.Boot(3);
+            BootTests.BootIntoMain();
             var nezha = NeZhaActivityManager.getInstance();
             var missions = Mission.MissionManager.getInstance();
             var completed = SaveData.getInstance().activitySaveData.neZhaData.completedList;
@@ -207,8 +204,7 @@ namespace Tests
         public void J16_CardMasterRules_UnlockOrderWinsThatCountAndOwnedSkinPaidInGold()
         {
             if (Isolated.Run(this)) return;
-            SaveData.getInstance().Guide = 3;
-            BootTests.Boot(3);
+            BootTests.BootIntoMain();
             var cm = CardMasterActivityManager.getInstance();
             // A second login the same day unlocks nothing; only the next task may be unlocked early.
             PlayerManager.getInstance().login();

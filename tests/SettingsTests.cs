@@ -87,8 +87,7 @@ namespace Tests
         public void J17_UnlistedLanguageFallsBackToChinese()
         {
             if (Isolated.Run(this)) return;
-            SaveData.getInstance().Guide = 3;
-            BootTests.Boot(3);
+            BootTests.BootIntoMain();
             LeanLocalization.CurrentLanguage = "Korean";
             SettingLayer.Show();
             var layer = Object.FindObjectOfType<SettingLayer>();

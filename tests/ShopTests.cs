@@ -14,8 +14,7 @@ namespace Tests
         public void J21_BuyingInTheShopIsAnsweredUnpaidAndGrantsNothing()
         {
             if (Isolated.Run(this)) return;
-            SaveData.getInstance().Guide = 3;
-            BootTests.Boot(3);
+            BootTests.BootIntoMain();
             Object.FindObjectOfType<HomePageCtrl>().btnShop(); // the button Global.IAP_ENABLE hides
             EngineLoop.Run(2);
             var shop = Object.FindObjectOfType<ShopLayerIAP>();
@@ -36,8 +35,7 @@ namespace Tests
         public void J21_APurchaseTheBillingServiceReportsPaidIsGranted()
         {
             if (Isolated.Run(this)) return;
-            SaveData.getInstance().Guide = 3;
-            BootTests.Boot(3);
+            BootTests.BootIntoMain();
             BillingService.ReportPurchase("Pay_Gold_2");
             BillingService.ReportPurchase("Pay_NoAds");
             Assert.Equal(30000, Gold.GoldManager.getInstance().getGold());
