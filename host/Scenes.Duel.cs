@@ -94,6 +94,7 @@ namespace Host
             {
                 var weapon = Child<Rigidbody2D>(fighter.transform, "Weapon " + id).gameObject;
                 weapon.AddComponent<BoxCollider2D>();
+                weapon.AddComponent<SpriteRenderer>(); // the weapon's sprite (Card swaps it)
                 weapon.layer = isLeft ? 11 : 8;
                 weapon.SetActive(false);
                 weapons.Add(weapon);

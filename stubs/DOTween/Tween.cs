@@ -166,9 +166,10 @@ namespace DG.Tweening
         internal static void SafeInvoke(TweenCallback callback)
         {
             if (callback == null) return;
-            // Like DOTween's safe mode: an error inside a tween callback is logged, not thrown.
+            // Like DOTween's safe mode: an error inside a tween callback is logged, not thrown;
+            // it is recorded with the engine loop's exceptions so that it shows.
             try { callback(); }
-            catch (Exception e) { Debug.LogWarning("DOTween: an error inside a tween callback was silently taken care of: " + e); }
+            catch (Exception e) { EngineLoop.Exceptions.Add(e); Debug.LogWarning("DOTween: an error inside a tween callback was silently taken care of: " + e); }
         }
 
         private void Update()
