@@ -32,6 +32,26 @@ namespace Tests
             return pack;
         }
 
+        /// <summary>
+        /// Unlocks weapons as a player does, each the locked tile of the lowest id on the fun page's
+        /// weapon board, by its videos, until the profile owns the given count.
+        /// </summary>
+        public static void UnlockWeaponsByVideo(int owned)
+        {
+            var weapons = Weapon.WeaponManager.getInstance();
+            if (weapons.countOwned() >= owned) return;
+            var board = FunBoard(0).weaponPacks[0];
+            while (weapons.countOwned() < owned)
+            {
+                board.GetComponentsInChildren<Pack.PackItem>(true).Where(x => weapons.isLocked(x.index)).MinBy(x => x.index).btnUnlock();
+                EngineLoop.Run(2);
+                Object.FindObjectOfType<NewWeaponDialogCtrl>().accept();
+                EngineLoop.RunFor(1);
+                Object.FindObjectOfType<GetItemDialogCtrl>()?.accept();
+                EngineLoop.RunFor(1);
+            }
+        }
+
         static Pack.PackItem Tile(Component view, int index)
         {
             return view.GetComponentsInChildren<Pack.PackItem>(true).First(x => x.index == index);
@@ -143,8 +163,7 @@ namespace Tests
         public void J11_PickWeaponsAndUnlockOneByItsVideos()
         {
             if (Isolated.Run(this)) return;
-            PlayerPrefs.SetString("player.weapons", "1,2,4,5"); // one short of the rank limit of 5
-            BootTests.BootIntoMain();
+            BootTests.BootIntoMain(); // a new profile owns 4 weapons, one short of the rank limit of 5
             var pack = FunBoard(0);
             Tile(pack.weaponPacks[0], 1).GetComponent<Toggle>().isOn = true;
             Tile(pack.weaponPacks[1], 2).GetComponent<Toggle>().isOn = true;

@@ -26,8 +26,7 @@ namespace Tests
             Assert.Equal(!Rank.RankManager.getInstance().isOpened(), home.transform.Find("ButtonGroup/RankButton/Lock").gameObject.activeSelf);
             Assert.True(home.transform.Find("ButtonGroup/RankButton/Lock").gameObject.activeSelf);
             // Owning divisionUnlock weapons opens the rank mode, and its lock icon follows.
-            Weapon.WeaponManager.getInstance().unlock(3);
-            Weapon.WeaponManager.getInstance().unlock(9);
+            EconomyTests.UnlockWeaponsByVideo(ConfigsManager.getInstance().systemConfig.divisionUnlock);
             Assert.False(home.transform.Find("ButtonGroup/RankButton/Lock").gameObject.activeSelf);
             Assert.NotNull(Object.FindObjectOfType<PrivacyDialogCtrl>());
             Assert.NotNull(Object.FindObjectOfType<NoticeBoardCtrl>());

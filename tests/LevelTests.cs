@@ -33,9 +33,11 @@ namespace Tests
             Assert.Contains(gm.weaponR, chapter.weaponAI);
             Assert.Equal(chapter.aiLevel, gm.AiLevel);
 
-            // Round 1: pick a weapon, win, double the gold by video (paid once), next round.
+            // Round 1: pick a weapon of the loadout the unlocks filled, win, double the gold by
+            // video (paid once), next round.
             int picked = Pick();
             Assert.Equal(picked, gm.weaponB);
+            Assert.Contains(picked, SaveData.getInstance().duelWeaponList);
             Assert.Equal((1, 1, picked), Archive());
             int g = gold.getGold();
             Hit(true);
@@ -284,11 +286,10 @@ namespace Tests
             return Object.FindObjectOfType<LevelFailedDialogCtrl>();
         }
 
-        /// <summary>Owns the weapons that open the level mode and opens its page from the router.</summary>
+        /// <summary>Unlocks weapons by video until the level mode opens and opens its page from the router.</summary>
         static LevelPatternPageCtrl OpenLevelPage()
         {
-            for (int id = 1; id <= ConfigsManager.getInstance().systemConfig.levelUnlock; id++)
-                Weapon.WeaponManager.getInstance().unlock(id);
+            EconomyTests.UnlockWeaponsByVideo(ConfigsManager.getInstance().systemConfig.levelUnlock);
             MainRouteCtrl.GetMainRouteCtrl().showLevelPatternPage();
             EngineLoop.Run(30);
             return Object.FindObjectOfType<LevelPatternPageCtrl>();

@@ -53,9 +53,9 @@ namespace Tests
                 Duel.DuelManager.getInstance().endRound();
             }
             Assert.True(nezha.canReceiveReward(Mission.MissionManager.getInstance().get(12)));
-            Card(Tab(page, 2), 22).go();
+            Card(Tab(page, 1), 13).go(); // a weapon mission leads to the fun page
             EngineLoop.Run(2);
-            Assert.True(MainRouteCtrl.GetMainRouteCtrl().pages[1].activeSelf);
+            Assert.True(MainRouteCtrl.GetMainRouteCtrl().pages[0].activeSelf);
 
             // The next login day unlocks the next group; the first milestone pays by completed count.
             NextDay();
@@ -150,7 +150,9 @@ namespace Tests
             NextDay();
             Assert.Contains(22, completed);
             Assert.DoesNotContain(13, completed);
-            Weapon.WeaponManager.getInstance().unlock(3); // the sixth weapon
+            Weapon.WeaponManager.getInstance().unlock(3);
+            Assert.DoesNotContain(13, completed);
+            Weapon.WeaponManager.getInstance().unlock(6); // the sixth weapon
             Assert.Contains(13, completed);
             NextDay();
             NextDay();

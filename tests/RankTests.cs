@@ -14,14 +14,13 @@ namespace Tests
     /// <summary>J7 and J8: ranked sessions, their scoring rules, buffs, division rewards and Dragon Slayer.</summary>
     public class RankTests
     {
-        /// <summary>Boots into Main with the rank mode open (7 weapons owned) and opens the rank page.</summary>
+        /// <summary>Boots into Main, unlocks weapons by video until the rank mode opens (7 owned) and opens the rank page.</summary>
         static RankManager OpenRankPage(int rankPoint = 0)
         {
             SaveData.getInstance().Guide = 3;
             SaveData.getInstance().rankPoint = rankPoint;
             BootTests.Boot(3);
-            WeaponManager.getInstance().unlock(3);
-            WeaponManager.getInstance().unlock(9);
+            EconomyTests.UnlockWeaponsByVideo(ConfigsManager.getInstance().systemConfig.divisionUnlock);
             MainRouteCtrl.GetMainRouteCtrl().showRankPatternPage();
             EngineLoop.Run(30);
             return RankManager.getInstance();
@@ -33,6 +32,7 @@ namespace Tests
             if (Isolated.Run(this)) return;
             var rank = OpenRankPage();
             var page = Object.FindObjectOfType<RankPage>();
+            int videos = Host.SceneTable.Ads.RewardVideosShown;
             Assert.True(page.honer[1].activeSelf); // Glory off
             page.btnActiveHoner();
             EngineLoop.Run(2);
@@ -55,7 +55,7 @@ namespace Tests
             rank.loss();
             Assert.Equal(43, rank.getCurrRankPoint());
             Assert.Single(rank.GetRankPointInfos());
-            Assert.Equal(2, Host.SceneTable.Ads.RewardVideosShown);
+            Assert.Equal(videos + 2, Host.SceneTable.Ads.RewardVideosShown);
             Isolated.NoErrors();
         }
 
@@ -99,7 +99,8 @@ namespace Tests
             var scenes = new List<string>();
             EngineLoop.SceneLoaded += scenes.Add;
             var rank = OpenRankPage(480); // division 5, the last of Bronze
-            DuelWeaponManager.getInstance().setRankUsedWeapons(new List<int> { 1, 2, 4, 5, 7 });
+            var loadout = DuelWeaponManager.getInstance().getDuelWeapons(); // filled at the fifth weapon
+            Assert.Equal(5, loadout.Count);
             int sp = SaveData.getInstance().SP;
             Object.FindObjectOfType<RankPage>().btnGo();
             EngineLoop.RunFor(1.5f);
@@ -107,7 +108,7 @@ namespace Tests
             Assert.Equal("duel", scenes.Last());
             Assert.Equal(sp - 5, SaveData.getInstance().SP);
             Assert.Equal(GameManager.PageType.RANK_PATTERN_PAGE, gm.backPageType);
-            Assert.Contains(gm.weaponB, new[] { 1, 2, 4, 5, 7 });
+            Assert.Contains(gm.weaponB, loadout);
 
             foreach (bool win in new[] { true, true, false, true, false })
             {
@@ -170,10 +171,10 @@ namespace Tests
             Assert.Equal(1, rank.getCurrRank());
             rank.loss(); // -25 kept back: division 1 protects its points
             Assert.Equal(90, rank.getCurrRankPoint());
-            rank.win(); // a loss ends the streak: 20 again, x1.1 for 5 weapons owned
+            rank.win(); // a loss ends the streak: 20 again, x1.08 for the 4 weapons a new profile owns
             Assert.Equal(112, rank.getCurrRankPoint());
             Assert.Equal(2, rank.getCurrRank());
-            rank.win(); // streak of 2: ceil(25 * 1.1)
+            rank.win(); // streak of 2: ceil(25 * 1.08f), 28 in float
             Assert.Equal(140, rank.getCurrRankPoint());
             Assert.Equal(new[] { -20, -25, 25, 22, 28 }, rank.GetRankPointInfos().Select(i => i.rankPoint));
             Assert.Equal(RankPointType.Protect, rank.GetRankPointInfos()[2].rpt);
@@ -204,21 +205,22 @@ namespace Tests
         {
             if (Isolated.Run(this)) return;
             OpenRankPage();
-            DuelWeaponManager.getInstance().setRankUsedWeapons(new List<int> { 1, 2, 4, 5, 7 });
+            var loadout = DuelWeaponManager.getInstance().getDuelWeapons();
+            int spare = WeaponManager.getInstance().getUnlockedWeapoinList().First(id => !loadout.Contains(id));
             var pack = Object.FindObjectsOfType<WeaponAndSkinPack>().Single(p => p.duelType == Duel.DuelType.Rank);
             pack.pickers[0].isOn = true;
             pack.showBoard(true);
             EngineLoop.Run(10);
             var view = pack.weaponPacks[0];
             Toggle Tick(int id) => view.GetComponentsInChildren<PackItem>(true).Single(i => i.index == id).GetComponent<Toggle>();
-            Assert.True(Tick(7).isOn);
-            Tick(3).isOn = true; // a sixth weapon is refused
-            Assert.False(Tick(3).isOn);
-            Tick(1).isOn = false;
-            Tick(3).isOn = true;
-            Assert.True(Tick(3).isOn);
+            Assert.All(loadout, id => Assert.True(Tick(id).isOn));
+            Tick(spare).isOn = true; // a sixth weapon is refused
+            Assert.False(Tick(spare).isOn);
+            Tick(loadout[0]).isOn = false;
+            Tick(spare).isOn = true;
+            Assert.True(Tick(spare).isOn);
             view.saveRankSelectedWeapon();
-            Assert.Equal(new[] { 2, 3, 4, 5, 7 }, DuelWeaponManager.getInstance().getDuelWeapons().OrderBy(i => i));
+            Assert.Equal(loadout.Skip(1).Append(spare).OrderBy(i => i), DuelWeaponManager.getInstance().getDuelWeapons().OrderBy(i => i));
             Isolated.NoErrors();
         }
 
