@@ -11,10 +11,10 @@ namespace Host
     {
         /// <summary>
         /// The tutorial: "Guide1" holds both of its steps, Guide_1 (active) and Guide_2 (inactive),
-        /// each with its tips, its event hub and the joystick check; the checkpoint switches from the
-        /// first step to the second, and a hit on the dummy's head ("Tete (3)") brings Guide_2's last
-        /// tip. "Guide3" and "Guide4" hold their controller, tips and head-hit detectors. The fighters
-        /// are the duel's.
+        /// each with its own first tip, its other tips, its event hub, the joystick check and the
+        /// scene's two sticks; the checkpoint switches from the first step to the second, and a hit
+        /// on the dummy's head ("Tete (3)") brings Guide_2's last tip. "Guide3" and "Guide4" hold their
+        /// controller, tips and head-hit detectors. The fighters are the duel's.
         /// </summary>
         static void RegisterGuide()
         {
@@ -39,6 +39,10 @@ namespace Host
                 var player1 = heads[0].transform.parent;
                 step1.foots = new List<Rigidbody2D> { player1.Find("pied 1").GetComponent<Rigidbody2D>(),
                     player1.Find("pied 2").GetComponent<Rigidbody2D>() };
+                Joysticks(out step1.JoystickLeft, out step1.JoystickRight);
+                Joysticks(out step2.JoystickLeft, out step2.JoystickRight);
+                step1.guide_11 = Child<Guide_11>(step1.transform, "guide_11");
+                step2.guide_11 = Child<Guide_11>(step2.transform, "guide_11");
                 step1.guide_12 = Hidden(step1, "guide_12");
                 step1.guide_mask_12 = Hidden(step1, "guide_mask_12");
                 step2.guide_12 = Hidden(step2, "guide_12");
@@ -110,7 +114,7 @@ namespace Host
             return heads;
         }
 
-        /// <summary>The scene's joysticks, as the tutorial's controllers hold them.</summary>
+        /// <summary>The scene's joysticks, as the tutorial's steps and controllers hold them.</summary>
         static void Joysticks(out GameObject left, out GameObject right)
         {
             left = GameObject.Find("Dual-Joystick Canvas/Left Joystick");

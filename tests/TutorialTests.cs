@@ -29,10 +29,15 @@ namespace Tests
             var save = SaveData.getInstance();
             Assert.Equal(0, save.Guide);
 
-            // Guide_1: first tip, fighters equipped (25 and 22), katana cooldown pinned, heads pinned.
+            // Guide_1: its own first tip only, the right stick only, fighters equipped (25 and 22),
+            // katana cooldown pinned, heads pinned.
             var step1 = Object.FindObjectOfType<Guide_1>();
+            var step2 = Resources.FindObjectsOfTypeAll<Guide_2>().Single();
             var choose = Object.FindObjectOfType<WeaponChoose>();
-            Assert.True(step1.guide_11.gameObject.activeSelf && Sent("100000"));
+            Assert.True(step1.guide_11.gameObject.activeInHierarchy && Sent("100000"));
+            Assert.False(step2.guide_11.gameObject.activeInHierarchy || step2.guide_23.gameObject.activeInHierarchy);
+            Assert.Null(GameObject.Find("Dual-Joystick Canvas/Left Joystick"));
+            Assert.NotNull(GameObject.Find("Dual-Joystick Canvas/Right Joystick"));
             Assert.True(choose.leftWeapons[25].activeSelf && choose.rightWeapons[22].activeSelf);
             Assert.Equal(100, step1.katana.Cooldown);
             var head = step1.heads[0].GetComponent<Rigidbody2D>();
@@ -51,11 +56,12 @@ namespace Tests
             Assert.Single(Umeng.Analytics.Snapshot(), r => r.Id == "100003");
             Assert.True(hand.position.x > x);
 
-            // The checkpoint hands on to Guide_2 in the same scene.
+            // The checkpoint hands on to Guide_2 in the same scene: its own first tip, not yet the last.
             Physics2DContacts.Trigger(Part("Guide_12"), Part("Player1/Tete"));
             EngineLoop.Run(2);
-            var step2 = Object.FindObjectOfType<Guide_2>();
-            Assert.False(step1.isActiveAndEnabled);
+            Assert.False(step1.isActiveAndEnabled || step1.guide_11.gameObject.activeInHierarchy);
+            Assert.True(step2.guide_11.gameObject.activeInHierarchy);
+            Assert.False(step2.guide_23.gameObject.activeSelf);
             Assert.True(choose.leftWeapons[25].activeSelf && choose.rightWeapons[25].activeSelf);
             // A strike on the dummy's head: Guide_2's last tip, whose close loads Guide3.
             Physics2DContacts.Collide(choose.leftWeapons[25].GetComponent<Collider2D>(), Part("Tete (3)"));
