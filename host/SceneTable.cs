@@ -46,6 +46,8 @@ namespace Host
                     RankExtras(Pack(Child<RankPatternPageCtrl>(canvas, "RankPatternPage"), "SA", Duel.DuelType.Rank)),
                     Treasure(Child<TreasureBoxPattenPage>(canvas, "TreasureBoxPage")),
                 };
+                // each page's own top bar, two levels below it: its Home closes the page
+                pages.ForEach(page => Child<TopToolbarCtrl>(Child<Transform>(page.transform, "TopBar"), "TopToolbar"));
                 pages.ForEach(page => page.SetActive(false));
                 Child<MainRouteCtrl>(canvas, "Router").pages = pages;
                 Child<HomePageCtrl>(canvas, "HomePage");
@@ -78,7 +80,8 @@ namespace Host
 
         /// <summary>
         /// A mode page's weapon and skin board at parent/WeaponAndSkinPack: the four picker
-        /// toggles (1P weapon, 1P skin, 2P weapon, 2P skin) and a weapon and a skin view a side.
+        /// toggles (1P weapon, 1P skin, 2P weapon, 2P skin), each opening its side's board, and a
+        /// weapon and a skin view a side; a weapon view's close event closes the board.
         /// </summary>
         static GameObject Pack(Component page, string parent, Duel.DuelType duelType)
         {
@@ -86,12 +89,14 @@ namespace Host
             pack.duelType = duelType;
             pack.pickers = new List<Toggle>();
             for (int i = 0; i < 4; i++) pack.pickers.Add(Child<Toggle>(pack.transform, "Picker" + i));
+            for (int i = 0; i < 4; i++) { bool isLeft = i < 2; pack.pickers[i].onValueChanged.AddListener(on => pack.showBoard(isLeft)); }
             pack.boardAnimates = new List<Animation> { Child<Animation>(pack.transform, "BoardLeft"), Child<Animation>(pack.transform, "BoardRight") };
             pack.weaponPacks = new List<Pack.WeaponPackView> { Child<Pack.WeaponPackView>(pack.transform, "WeaponLeft"), Child<Pack.WeaponPackView>(pack.transform, "WeaponRight") };
             pack.skinPacks = new List<Pack.SkinPackView> { Child<Pack.SkinPackView>(pack.transform, "SkinLeft"), Child<Pack.SkinPackView>(pack.transform, "SkinRight") };
             // the boards' choices reach the page's handlers, as the scene's persistent listeners do
             foreach (var view in pack.weaponPacks) Listen(view.packChooseEvent, page, "chooseWeaponEvent");
             foreach (var view in pack.skinPacks) Listen(view.packChooseEvent, page, "chooseSkinEvent");
+            foreach (var view in pack.weaponPacks) (view.closeBoard = new UnityEvent()).AddListener(pack.closeBoard);
             pack.skinPacks.ForEach(view => view.newSkinDialog = Resources.Load<GameObject>("Prefabs/UI/NewSkinDialog"));
             return page.gameObject;
         }
@@ -109,8 +114,10 @@ namespace Host
             foreach (var list in new[] { "containers", "packs", "selectedStates", "redPoints" })
                 Set(page, list, Blanks(page.transform, list, 2));
             page.containers.ForEach(box => box.AddComponent<UI.Common.GridLayoutScroll>()); // scrolls to a chosen item
-            // the open button's animators: free, silver key, gold key
-            Child<OpenTreasureBoxBtnCtrl>(page.transform, "OpenButton").animators = Blanks(page.transform, "animator", 3);
+            // the open button's animators (free, silver key, gold key); its open event opens the box
+            var open = Child<OpenTreasureBoxBtnCtrl>(page.transform, "OpenButton");
+            open.animators = Blanks(page.transform, "animator", 3);
+            (open.openEvent = new UnityEvent()).AddListener(page.btnOpen);
             // the detail: its outline colours, indexed by quality 1..4, and its title's outline
             var detail = Child<TreasureDetail>(page.transform, "TreasureDetail");
             detail.outlineColores = new List<Color>(new Color[5]);

@@ -9,12 +9,14 @@ namespace Host
 {
     public static partial class SceneTable
     {
-        /// <summary>"Rank": the end of a ranked session; RankCtrl on the Canvas opens the result page under it.</summary>
+        /// <summary>"Rank": the end of a ranked session; RankCtrl on the Canvas opens the result page under it; the top bar's Home leaves for Main.</summary>
         static void RegisterRank()
         {
             EngineLoop.RegisterScene("Rank", () =>
             {
-                Canvas().gameObject.AddComponent<RankCtrl>();
+                Transform canvas = Canvas();
+                canvas.gameObject.AddComponent<RankCtrl>();
+                Child<TopToolbarCtrl>(canvas, "TopToolbar");
                 Camera();
             });
         }

@@ -20,6 +20,7 @@ namespace Tests
             return ((Delegate)e.GetValue(Ad.AdManagerAlnovik.getInstance()))?.GetInvocationList().Length ?? 0;
         }
 
+        /// <summary>Opens the fun page and taps a board picker, which opens its side's board.</summary>
         static Pack.WeaponAndSkinPack FunBoard(int picker)
         {
             var router = MainRouteCtrl.GetMainRouteCtrl();
@@ -27,7 +28,6 @@ namespace Tests
             EngineLoop.Run(5);
             var pack = router.pages[0].GetComponentInChildren<Pack.WeaponAndSkinPack>();
             pack.pickers[picker].isOn = true;
-            pack.showBoard(true);
             EngineLoop.RunFor(1);
             return pack;
         }
@@ -165,6 +165,7 @@ namespace Tests
             if (Isolated.Run(this)) return;
             BootTests.BootIntoMain(); // a new profile owns 4 weapons, one short of the rank limit of 5
             var pack = FunBoard(0);
+            Assert.True(pack.closeBtn.activeSelf && pack.weaponPacks[0].gameObject.activeSelf);
             Tile(pack.weaponPacks[0], 1).GetComponent<Toggle>().isOn = true;
             Tile(pack.weaponPacks[1], 2).GetComponent<Toggle>().isOn = true;
             Assert.Equal(1, Fun.player1Weapon);
@@ -187,6 +188,9 @@ namespace Tests
             // The unlock event reached DuelWeaponManager, which fills the rank list at 5 owned.
             Assert.Equal(5, SaveData.getInstance().duelWeaponList.Count);
             Assert.Contains(6, SaveData.getInstance().duelWeaponList);
+            pack.btnClose();
+            EngineLoop.RunFor(1);
+            Assert.False(pack.closeBtn.activeSelf || pack.pickers[0].isOn);
             Isolated.NoErrors();
         }
 
@@ -278,18 +282,20 @@ namespace Tests
             MainRouteCtrl.GetMainRouteCtrl().showTreasurePage();
             EngineLoop.RunFor(1);
             var page = MainRouteCtrl.GetMainRouteCtrl().pages[3].GetComponent<TreasureBoxPattenPage>();
-            Assert.Equal(22, page.containers[0].GetComponentsInChildren<TreasurePackItem>().Length);
-            Assert.Equal(17, page.containers[1].GetComponentsInChildren<TreasurePackItem>().Length);
+            var items = page.GetComponentsInChildren<TreasurePackItem>();
+            Assert.Equal((22, 17), (page.containers[0].GetComponentsInChildren<TreasurePackItem>().Length, page.containers[1].GetComponentsInChildren<TreasurePackItem>().Length));
+            Assert.DoesNotContain(items, item => item.imgUnlock.activeSelf); // a new profile owns none of them
 
+            // The open button's tap opens the box after its animation.
             page.btnSelectBox("Silver");
-            page.btnOpen();
+            page.openTreasureBoxBtnCtrl.btnOpen();
             EngineLoop.RunFor(1);
             Assert.Equal(1, Host.SceneTable.Ads.RewardVideosShown);
             Assert.NotNull(Object.FindObjectOfType<TreasureBoxShowCtrl>());
             Assert.False(TreasureManager.getInstance().checkFreeBox(BoxType.Silver));
 
-            page.btnOpen();
-            EngineLoop.Run(2);
+            page.openTreasureBoxBtnCtrl.btnOpen();
+            EngineLoop.RunFor(1);
             Gold.GoldManager.getInstance().addGold(1000 - SaveData.getInstance().gold);
             Object.FindObjectOfType<BuyKeyCtrl>().btnBuy();
             EngineLoop.RunFor(1);

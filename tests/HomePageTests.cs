@@ -44,8 +44,9 @@ namespace Tests
                 EngineLoop.Run(30);
                 Assert.True(router.pages[i].activeSelf, "page " + i);
                 Assert.False(weaponEff.activeSelf);
-                router.clear();
-                EngineLoop.Run(2);
+                router.pages[i].GetComponentInChildren<TopToolbarCtrl>().btnHome(); // the page's own top bar
+                EngineLoop.Run(30);
+                Assert.False(router.pages[i].activeSelf);
                 Assert.True(weaponEff.activeSelf);
             }
             Isolated.NoErrors();

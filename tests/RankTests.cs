@@ -151,6 +151,25 @@ namespace Tests
             Isolated.NoErrors();
         }
 
+        [Fact]
+        public void J7_RankSceneTopBarHomeReturnsToMain()
+        {
+            if (Isolated.Run(this)) return;
+            OpenRankPage();
+            Object.FindObjectOfType<RankPage>().btnGo();
+            EngineLoop.RunFor(1.5f);
+            for (int battle = 0; battle < 5; battle++)
+            {
+                Physics2DContacts.Collide(Part("Player1/Tete"), Part("Player2/Weapon " + GameManager.Instance.weaponR));
+                EngineLoop.RunFor(5);
+            }
+            Assert.Equal("Rank", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Object.FindObjectOfType<TopToolbarCtrl>().btnHome();
+            EngineLoop.RunFor(1);
+            Assert.Equal("Main", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Isolated.NoErrors();
+        }
+
         static Collider2D Part(string path)
         {
             return GameObject.Find(path).GetComponent<Collider2D>();
@@ -209,7 +228,6 @@ namespace Tests
             int spare = WeaponManager.getInstance().getUnlockedWeapoinList().First(id => !loadout.Contains(id));
             var pack = Object.FindObjectsOfType<WeaponAndSkinPack>().Single(p => p.duelType == Duel.DuelType.Rank);
             pack.pickers[0].isOn = true;
-            pack.showBoard(true);
             EngineLoop.Run(10);
             var view = pack.weaponPacks[0];
             Toggle Tick(int id) => view.GetComponentsInChildren<PackItem>(true).Single(i => i.index == id).GetComponent<Toggle>();
@@ -221,6 +239,8 @@ namespace Tests
             Assert.True(Tick(spare).isOn);
             view.saveRankSelectedWeapon();
             Assert.Equal(loadout.Skip(1).Append(spare).OrderBy(i => i), DuelWeaponManager.getInstance().getDuelWeapons().OrderBy(i => i));
+            EngineLoop.RunFor(1);
+            Assert.False(pack.closeBtn.activeSelf || pack.pickers[0].isOn); // the save closed the board
             Isolated.NoErrors();
         }
 
