@@ -39,6 +39,12 @@ public class MissionProgressCtrl : MonoBehaviour {
         Mission.MissionManager.getInstance().onMissionCompleted.AddListener(onMissionCompleted);
     }
 
+    void OnDestroy()
+    {
+        // Removes the listener, so the manager does not call into this destroyed page.
+        Mission.MissionManager.getInstance().onMissionCompleted.RemoveListener(onMissionCompleted);
+    }
+
     public void updateStatus()
     {
         // Guards calls made before Start has built the reward points, such as a page show on the
