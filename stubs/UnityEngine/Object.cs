@@ -278,7 +278,9 @@ namespace UnityEngine
                 Engine.OnEnabledChanged(this);
             }
         }
-        public bool isActiveAndEnabled { get { return m_enabled && m_gameObject != null && m_gameObject.activeInHierarchy && !m_destroyed; } }
+        // As Unity's (IsAddedToManager): a script turns true only once its OnEnable is sent, so
+        // while a hierarchy activates, those not reached yet read false.
+        public bool isActiveAndEnabled { get { return m_enabled && m_gameObject != null && m_gameObject.activeInHierarchy && !m_destroyed && (!(this is MonoBehaviour) || m_enabledCalled); } }
     }
 
     public class MonoBehaviour : Behaviour
