@@ -54,6 +54,7 @@ namespace Host
                 Child<SpBar>(canvas, "SpBar");
                 Child<DebugCtrl>(canvas, "GM");
                 NeZha(canvas);
+                CardMaster(canvas);
                 Camera();
             });
             RegisterSettle();
@@ -120,21 +121,37 @@ namespace Host
 
         /// <summary>
         /// The NeZha event's home entry and its page, with a day tab a mission group (7), in the
-        /// reverse order MissionTabCtrl expects; a tab's title sprites are edge and middle.
+        /// reverse order MissionTabCtrl expects; a tab's title sprites are edge and middle. The
+        /// tabs' toggles share a group and call their tab's onSelected; a day's cards start hidden.
+        /// The progress bar's range is the count of missions, as its value is the count completed.
         /// </summary>
         static void NeZha(Transform canvas)
         {
             var page = Child<NeZhaActivityPageCtrl>(canvas, "NeZhaActivityPage");
+            var progress = Child<MissionProgressCtrl>(page.transform, "MissionProgress");
+            Child<Slider>(progress.transform, "progressBar").maxValue = ConfigsManager.getInstance().neZhaActivityConfig.neZhaMissions.Count;
             var tabs = Child<MissionTabCtrl>(page.transform, "MissionTab");
+            var group = tabs.gameObject.AddComponent<ToggleGroup>();
             for (int day = 7; day > 0; day--)
             {
                 var tab = Child<MissionTabItemCtrl>(tabs.transform, "Day" + day);
                 tab.index = day;
                 tab.titleImg = new Sprite[2];
                 tab.pressedTitleImg = new Sprite[2];
+                var toggle = Child<Toggle>(tab.transform, "toggle");
+                toggle.group = group;
+                toggle.onValueChanged.AddListener(on => tab.onSelected());
+                Child<Transform>(tab.transform, "cardContent").gameObject.SetActive(false);
             }
             page.gameObject.SetActive(false);
             Child<NeZhaExtranceCtrl>(canvas, "NeZhaExtrance");
+        }
+
+        /// <summary>The Card Master event's home entry and its page, hidden until the entry opens it.</summary>
+        static void CardMaster(Transform canvas)
+        {
+            Child<CardMasterActivityPageCtrl>(canvas, "CardMasterActivityPage").gameObject.SetActive(false);
+            Child<CardMasterExtranceCtrl>(canvas, "CardMasterExtrance");
         }
 
         /// <summary>n blank children named name0, name1, ...</summary>
