@@ -22,16 +22,15 @@ namespace Tests
         public void J15_NeZhaEntryOpensDayTabsWhereMissionsUnlockCompleteAndPay()
         {
             if (Isolated.Run(this)) return;
-            BootTests.BootIntoMain(); // login day 1: group 1 unlocks and its login mission completes
+            var scenes = BootTests.BootIntoMain(); // login day 1: group 1 unlocks and its login mission completes
             var nezha = NeZhaActivityManager.getInstance();
             var entry = Object.FindObjectOfType<NeZhaExtranceCtrl>();
             Assert.True(entry.gameObject.activeSelf);
             Assert.True(Field<GameObject>(entry, "redPoint").activeSelf);
 
-            entry.showNeZhaActivityPage();
-            EngineLoop.Run(30);
-            var page = Object.FindObjectOfType<NeZhaActivityPageCtrl>();
+            var page = OpenPage();
             Assert.True(Field<Toggle>(Tab(page, 1), "toggle").isOn);
+            Assert.Equal(new[] { 1 }, ShownDays(page));
             int gold = GoldManager.getInstance().getGold();
             var login = Card(Tab(page, 1), 11);
             login.receive();
@@ -40,31 +39,74 @@ namespace Tests
             Assert.NotNull(Object.FindObjectOfType<GetItemDialogCtrl>());
             Assert.False(Field<Transform>(login, "tfReceiveBtn").GetComponent<Button>().interactable);
 
-            // Day 2 unlocks early by a rewarded video; its fun-round mission completes on the duel's round events.
+            // Day 2 unlocks early by a rewarded video; a tap on a day tab shows that day's cards alone.
             Tab(page, 2).unlockMissionGroup();
             EngineLoop.Run(30);
             Assert.Equal(1, SceneTable.Ads.RewardVideosShown);
             Assert.True(nezha.isUnlockMissionGroup(2));
             Assert.False(nezha.isUnlockMissionGroup(3));
+            Field<Toggle>(Tab(page, 2), "toggle").isOn = true;
+            Assert.Equal(new[] { 2 }, ShownDays(page));
+            Field<Toggle>(Tab(page, 1), "toggle").isOn = true;
+            Assert.Equal(new[] { 1 }, ShownDays(page));
+            Field<Toggle>(Tab(page, 2), "toggle").isOn = true;
+            page.back();
+            EngineLoop.Run(30);
+            Assert.Equal(new[] { 1 }, ShownDays(OpenPage())); // reopened on today's day alone
+            Assert.Equal(2 / 21f, Progress(page).normalizedValue); // missions 11 and 21 of 21
+
+            // Mission 12's Go leads to the fun page; its duel's three rounds complete it, each reloading the next.
             Assert.False(nezha.canReceiveReward(Mission.MissionManager.getInstance().get(12)));
-            for (int i = 0; i < 3; i++)
-            {
-                Duel.DuelManager.getInstance().startDuel(Duel.DuelType.One);
-                Duel.DuelManager.getInstance().endRound();
-            }
+            Card(Tab(page, 1), 12).go();
+            EngineLoop.Run(30);
+            FunDuel(scenes, 3);
             Assert.True(nezha.canReceiveReward(Mission.MissionManager.getInstance().get(12)));
+
+            // The page reopened in the new Main shows the duel's mission; it and the first milestone pay.
+            page = OpenPage();
+            Assert.Equal(3 / 21f, Progress(page).normalizedValue);
+            gold = GoldManager.getInstance().getGold();
+            Card(Tab(page, 1), 12).receive();
+            EngineLoop.Run(30);
+            Object.FindObjectOfType<GetItemDialogCtrl>().accept();
+            EngineLoop.Run(30);
+            page.GetComponentsInChildren<RewardPointCtrl>(true)[0].acceptReward();
+            EngineLoop.Run(30);
+            Object.FindObjectOfType<GetItemDialogCtrl>().accept();
+            EngineLoop.Run(30);
+            Assert.Equal(gold + 100 + 300, GoldManager.getInstance().getGold());
+
             Card(Tab(page, 2), 22).go();
             EngineLoop.Run(2);
             Assert.True(MainRouteCtrl.GetMainRouteCtrl().pages[1].activeSelf);
 
-            // The next login day unlocks the next group; the first milestone pays by completed count.
-            NextDay();
-            Assert.True(nezha.isUnlockMissionGroup(3));
-            Assert.False(nezha.isUnlockMissionGroup(4));
-            gold = GoldManager.getInstance().getGold();
-            page.GetComponentsInChildren<RewardPointCtrl>(true)[0].acceptReward();
+            // Mission 13's Go leads to the fun page, where the sixth weapon unlocks by its videos and completes it.
+            Card(Tab(page, 1), 13).go();
             EngineLoop.Run(30);
-            Assert.Equal(gold + 300, GoldManager.getInstance().getGold());
+            var pack = MainRouteCtrl.GetMainRouteCtrl().pages[0].GetComponentInChildren<Pack.WeaponAndSkinPack>();
+            pack.pickers[0].isOn = true;
+            pack.showBoard(true);
+            EngineLoop.RunFor(1);
+            var tile = pack.weaponPacks[0].GetComponentsInChildren<Pack.PackItem>(true).First(x => x.index == 6);
+            for (int video = 0; video < 3; video++)
+            {
+                tile.btnUnlock();
+                EngineLoop.Run(2);
+                Object.FindObjectOfType<NewWeaponDialogCtrl>().accept();
+                EngineLoop.RunFor(1);
+            }
+            Object.FindObjectOfType<GetItemDialogCtrl>().accept();
+            EngineLoop.RunFor(1);
+            Assert.Null(Object.FindObjectOfType<NewWeaponDialogCtrl>());
+            Assert.Equal(1, Time.timeScale);
+            Assert.True(nezha.canReceiveReward(Mission.MissionManager.getInstance().get(13)));
+            Assert.Equal(4 / 21f, Progress(page).normalizedValue);
+
+            // Mission 23's Go: two more fun rounds (five in all) complete it, each round still reloading the next.
+            Card(Tab(page, 2), 23).go();
+            EngineLoop.Run(30);
+            FunDuel(scenes, 2);
+            Assert.True(nezha.canReceiveReward(Mission.MissionManager.getInstance().get(23)));
             Isolated.NoErrors();
         }
 
@@ -72,18 +114,38 @@ namespace Tests
         public void J16_CardMasterEntryOpensTasksUnlockedDailyOrByVideoFinishedByWinsAndPaid()
         {
             if (Isolated.Run(this)) return;
-            BootTests.BootIntoMain(); // login day 1: task 1 unlocks
+            var scenes = BootTests.BootIntoMain(); // login day 1: task 1 unlocks
             var cm = CardMasterActivityManager.getInstance();
             var home = Object.FindObjectOfType<HomePageCtrl>();
             var entry = Field<CardMasterExtranceCtrl>(home, "actExtrance");
-            var redPoint = Field<GameObject>(entry, "redPoint");
+            var page = Field<CardMasterActivityPageCtrl>(home, "cardMasterActivityPageCtrl");
             Assert.True(entry.gameObject.activeSelf);
-            Assert.False(redPoint.activeSelf);
+            Assert.False(page.gameObject.activeSelf); // until its entry's tap
+            Assert.False(Field<GameObject>(entry, "redPoint").activeSelf);
             entry.ShowCardMasterActivityPage();
             EngineLoop.Run(2);
-            var page = Field<CardMasterActivityPageCtrl>(home, "cardMasterActivityPageCtrl");
+            Assert.True(page.gameObject.activeSelf);
+            Assert.False(entry.gameObject.activeSelf || Field<GameObject>(home, "weaponEff").activeSelf);
+            page.Back();
+            EngineLoop.Run(30);
+            Assert.False(page.gameObject.activeSelf);
+            Assert.True(entry.gameObject.activeSelf && Field<GameObject>(home, "weaponEff").activeSelf);
+
+            // A fun duel's win with task 1's weapon (4); back in Main the page waits for the tap and shows the win.
+            MainRouteCtrl.GetMainRouteCtrl().showFunPatternPage();
+            EngineLoop.Run(30);
+            Object.FindObjectOfType<FunPatternPageCtrl>().chooseWeaponEvent(true, 4);
+            FunDuel(scenes, 1);
+            home = Object.FindObjectOfType<HomePageCtrl>();
+            entry = Field<CardMasterExtranceCtrl>(home, "actExtrance");
+            var redPoint = Field<GameObject>(entry, "redPoint");
+            page = Field<CardMasterActivityPageCtrl>(home, "cardMasterActivityPageCtrl");
+            Assert.False(page.gameObject.activeSelf);
+            entry.ShowCardMasterActivityPage();
+            EngineLoop.Run(2);
             var items = Field<List<CardTaskItemCtrl>>(page, "itemList");
             Assert.Equal(7, items.Count);
+            Assert.Equal("<color=#85EA71>1</color>/5", Field<Text>(items[0], "progressText").text);
             Assert.True(Field<GameObject>(items[0], "unfinishedState").activeSelf);
             Assert.True(Field<GameObject>(items[2], "lockState").activeSelf);
 
@@ -243,6 +305,43 @@ namespace Tests
         static MissionTabItemCtrl Tab(NeZhaActivityPageCtrl page, int day)
         {
             return page.transform.Find("MissionTab/Day" + day).GetComponent<MissionTabItemCtrl>();
+        }
+
+        /// <summary>From the open fun page, a duel of the given rounds, each won by a head hit and reloading the next; then home.</summary>
+        static void FunDuel(List<string> scenes, int rounds)
+        {
+            Object.FindObjectOfType<FunPatternPageCtrl>().go();
+            EngineLoop.RunFor(1);
+            int loads = scenes.Count;
+            var gm = GameManager.Instance;
+            for (int round = 1; round <= rounds; round++)
+            {
+                Assert.Equal(round, gm.getRound());
+                Physics2DContacts.Collide(GameObject.Find("Player2/Tete d").GetComponent<Collider2D>(), GameObject.Find("Player1/Weapon " + gm.weaponB).GetComponent<Collider2D>());
+                EngineLoop.RunFor(5);
+                Assert.Equal((loads + round, "duel"), (scenes.Count, scenes.Last())); // the next round reloaded
+            }
+            Object.FindObjectOfType<TopToolbarCtrl>().btnHome();
+            EngineLoop.RunFor(1);
+            Assert.Equal("Main", scenes.Last());
+        }
+
+        static NeZhaActivityPageCtrl OpenPage()
+        {
+            Object.FindObjectOfType<NeZhaExtranceCtrl>().showNeZhaActivityPage();
+            EngineLoop.Run(30);
+            return Object.FindObjectOfType<NeZhaActivityPageCtrl>();
+        }
+
+        /// <summary>The days whose cards show.</summary>
+        static int[] ShownDays(NeZhaActivityPageCtrl page)
+        {
+            return Enumerable.Range(1, 7).Where(day => Field<GameObject>(Tab(page, day), "cardContent").activeInHierarchy).ToArray();
+        }
+
+        static Slider Progress(NeZhaActivityPageCtrl page)
+        {
+            return Field<Slider>(Field<MissionProgressCtrl>(page, "missionProgressCtrl"), "progressBar");
         }
 
         static CardItemCtrl Card(MissionTabItemCtrl tab, int missionId)
