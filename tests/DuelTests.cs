@@ -91,6 +91,42 @@ namespace Tests
         }
 
         [Fact]
+        public void J4_CardWeaponOnEitherSideThrowsThroughTwoRounds()
+        {
+            if (Isolated.Run(this)) return;
+            var scenes = BootTests.BootIntoMain();
+            // Weapon 33 unlocks by its video from the 1P board, which picks it; the 2P board picks it too.
+            var pack = FunPage().GetComponentInChildren<Pack.WeaponAndSkinPack>();
+            pack.pickers[0].isOn = true;
+            EngineLoop.RunFor(1);
+            Pack.PackItem Tile(int side) => pack.weaponPacks[side].GetComponentsInChildren<Pack.PackItem>(true).Single(x => x.index == 33);
+            Tile(0).btnUnlock();
+            EngineLoop.Run(2);
+            Object.FindObjectOfType<NewWeaponDialogCtrl>().accept();
+            EngineLoop.RunFor(1);
+            Object.FindObjectOfType<GetItemDialogCtrl>().accept();
+            EngineLoop.RunFor(1);
+            Tile(1).GetComponent<Toggle>().isOn = true;
+            Object.FindObjectOfType<FunPatternPageCtrl>().go();
+            EngineLoop.RunFor(1);
+
+            var gm = GameManager.Instance;
+            Assert.Equal((33, 33), (gm.weaponB, gm.weaponR));
+            for (int round = 1; round <= 2; round++)
+            {
+                var choose = Object.FindObjectOfType<WeaponChoose>();
+                Object.FindObjectOfType<RightJoystick>().Touch(Vector3.right); // player 1's stick
+                EngineLoop.RunFor(3);
+                Assert.True(choose.leftWeapons[33].GetComponent<Card>().throwRedCard.activeSelf);
+                Assert.True(choose.rightWeapons[33].GetComponent<Card>().throwRedCard.activeSelf);
+                Physics2DContacts.Collide(Part("Player2/Tete d"), Part("Player1/Weapon 33"));
+                EngineLoop.RunFor(5);
+                Assert.Equal(round + 1, scenes.Count(s => s == "duel"));
+            }
+            Isolated.NoErrors();
+        }
+
+        [Fact]
         public void J5_TwoPlayerDuelBothJoysticksDriveTheirFighters()
         {
             if (Isolated.Run(this)) return;
