@@ -89,8 +89,12 @@ namespace Host
             var pack = Child<Pack.WeaponAndSkinPack>(page.transform.Find(parent), "WeaponAndSkinPack");
             pack.duelType = duelType;
             pack.pickers = new List<Toggle>();
-            for (int i = 0; i < 4; i++) pack.pickers.Add(Child<Toggle>(pack.transform, "Picker" + i));
-            for (int i = 0; i < 4; i++) { bool isLeft = i < 2; pack.pickers[i].onValueChanged.AddListener(on => pack.showBoard(isLeft)); }
+            for (int i = 0; i < 4; i++)
+            {
+                bool isLeft = i < 2;
+                pack.pickers.Add(Child<Toggle>(pack.transform, "Picker" + i));
+                pack.pickers[i].onValueChanged.AddListener(on => pack.showBoard(isLeft));
+            }
             pack.boardAnimates = new List<Animation> { Child<Animation>(pack.transform, "BoardLeft"), Child<Animation>(pack.transform, "BoardRight") };
             pack.weaponPacks = new List<Pack.WeaponPackView> { Child<Pack.WeaponPackView>(pack.transform, "WeaponLeft"), Child<Pack.WeaponPackView>(pack.transform, "WeaponRight") };
             pack.skinPacks = new List<Pack.SkinPackView> { Child<Pack.SkinPackView>(pack.transform, "SkinLeft"), Child<Pack.SkinPackView>(pack.transform, "SkinRight") };

@@ -100,12 +100,7 @@ namespace Tests
             pack.pickers[0].isOn = true;
             EngineLoop.RunFor(1);
             Pack.PackItem Tile(int side) => pack.weaponPacks[side].GetComponentsInChildren<Pack.PackItem>(true).Single(x => x.index == 33);
-            Tile(0).btnUnlock();
-            EngineLoop.Run(2);
-            Object.FindObjectOfType<NewWeaponDialogCtrl>().accept();
-            EngineLoop.RunFor(1);
-            Object.FindObjectOfType<GetItemDialogCtrl>().accept();
-            EngineLoop.RunFor(1);
+            EconomyTests.WatchUnlockVideo(Tile(0));
             Tile(1).GetComponent<Toggle>().isOn = true;
             Object.FindObjectOfType<FunPatternPageCtrl>().go();
             EngineLoop.RunFor(1);

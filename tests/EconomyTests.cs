@@ -42,14 +42,21 @@ namespace Tests
             if (weapons.countOwned() >= owned) return;
             var board = FunBoard(0).weaponPacks[0];
             while (weapons.countOwned() < owned)
-            {
-                board.GetComponentsInChildren<Pack.PackItem>(true).Where(x => weapons.isLocked(x.index)).MinBy(x => x.index).btnUnlock();
-                EngineLoop.Run(2);
-                Object.FindObjectOfType<NewWeaponDialogCtrl>().accept();
-                EngineLoop.RunFor(1);
-                Object.FindObjectOfType<GetItemDialogCtrl>()?.accept();
-                EngineLoop.RunFor(1);
-            }
+                WatchUnlockVideo(board.GetComponentsInChildren<Pack.PackItem>(true).Where(x => weapons.isLocked(x.index)).MinBy(x => x.index));
+        }
+
+        /// <summary>
+        /// Taps a locked weapon tile's unlock and watches the dialog's video; accepts the item popup
+        /// that an unlock brings.
+        /// </summary>
+        public static void WatchUnlockVideo(Pack.PackItem tile)
+        {
+            tile.btnUnlock();
+            EngineLoop.Run(2);
+            Object.FindObjectOfType<NewWeaponDialogCtrl>().accept();
+            EngineLoop.RunFor(1);
+            Object.FindObjectOfType<GetItemDialogCtrl>()?.accept();
+            EngineLoop.RunFor(1);
         }
 
         static Pack.PackItem Tile(Component view, int index)
