@@ -265,7 +265,10 @@ public class BuyGoldCtrl : MonoBehaviour
             isAccepting = true;
 
             if (!Ad.AdManagerAlnovik.getInstance().showRewardVideo(Ad.AdConfig.AD_ID_REWARD))
+            {
+                isAccepting = false;
                 UI.NoticeMessage.showNotices("UI/VideoLoading");
+            }
             var m = new System.Collections.Generic.Dictionary<string, string>();
             m.Add("type", "3");
             Common.StatUtil.onEvent("150005", m);

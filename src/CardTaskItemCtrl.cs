@@ -136,12 +136,13 @@ public class CardTaskItemCtrl : MonoBehaviour
 
     public void Unlock()
     {
-        // The flag stays set when the video fails to show, so a reward from a later video still
-        // unlocks this row.
+        // Cleared when the video fails to show, so a reward from a later video elsewhere does not
+        // unlock this row.
         isUnlocking = true;
 
         if (AdManagerAlnovik.getInstance().showRewardVideo(AdConfig.AD_ID_REWARD) == false)
         {
+            isUnlocking = false;
             UI.NoticeMessage.showNotices("UI/VideoLoading");
         }
     }

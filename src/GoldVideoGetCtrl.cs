@@ -37,6 +37,11 @@ public class GoldVideoGetCtrl : MonoBehaviour
         AdManagerAlnovik.getInstance().onAdRewarded += handleGoldAccept;
     }
 
+    private void OnDestroy()
+    {
+        AdManagerAlnovik.getInstance().onAdRewarded -= handleGoldAccept;
+    }
+
 
     public void refresh()
     {
@@ -115,11 +120,12 @@ public class GoldVideoGetCtrl : MonoBehaviour
             }
 
             // Set before showRewardVideo so that a reward raised during that call is still
-            // accepted.
+            // accepted; cleared when no video shows.
             isAccepting = true;
 
             if (!AdManagerAlnovik.getInstance().showRewardVideo(AdConfig.AD_ID_REWARD))
             {
+                isAccepting = false;
                 NoticeMessage.showNotices("UI/VideoLoading");
             }
 

@@ -154,10 +154,13 @@ public class LevelFailedDialogCtrl : MonoBehaviour
             // is still accepted.
             isRevived = true;
 
-            // No revive happens if the video cannot be shown, but the flag stays set. A later
-            // reward from any video will then revive.
+            // No revive happens if the video cannot be shown, and the flag is cleared, so a later
+            // reward from another video does not revive.
             if (!Ad.AdManagerAlnovik.getInstance().showRewardVideo(Ad.AdConfig.AD_ID_REWARD))
+            {
+                isRevived = false;
                 UI.NoticeMessage.showNotices("UI/VideoLoading");
+            }
             stat(1);
             Common.StatUtil.buy("RE_Vedio", 1, 0);
             Common.StatUtil.use("RE_Vedio", 1, 0);

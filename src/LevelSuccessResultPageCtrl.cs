@@ -58,11 +58,14 @@ public class LevelSuccessResultPageCtrl : MonoBehaviour
         Effect.rebound(doubleBtn, delegate
         {
             // Set before the video request so a synchronously fired reward is still matched to
-            // this page.
+            // this page; cleared when no video shows.
             isGetting = true;
             stat(2);
             if (!Ad.AdManagerAlnovik.getInstance().showRewardVideo(Ad.AdConfig.AD_ID_REWARD))
+            {
+                isGetting = false;
                 UI.NoticeMessage.showNotices("UI/VideoLoading");
+            }
 
             var m = new System.Collections.Generic.Dictionary<string, string>();
             m.Add("chapterId", chapter.id.ToString());
@@ -112,14 +115,17 @@ public class LevelSuccessResultPageCtrl : MonoBehaviour
             Time.timeScale = 1.0f;
         }, true);
 
-        // This page never unsubscribes from onAdRewarded. The isGetting flag is what stops a
-        // reward after the page is gone from re-granting gold.
         hide();
     }
 
     void hide()
     {
         Destroy(gameObject);
+    }
+
+    void OnDestroy()
+    {
+        Ad.AdManagerAlnovik.getInstance().onAdRewarded -= handleDoubleRewardAccept;
     }
 
     void stat(int type)

@@ -141,11 +141,12 @@ public class MissionTabItemCtrl : MonoBehaviour
     {
         UI.Common.Effect.rebound(tfUnlockBtn, () =>
         {
-            // Stays set if the video fails to show, so a later reward still unlocks this day.
+            // Cleared if the video fails to show, so a later reward elsewhere does not unlock this day.
             isUnlocking = true;
 
             if (AdManagerAlnovik.getInstance().showRewardVideo(AdConfig.AD_ID_REWARD) == false)
             {
+                isUnlocking = false;
                 UI.NoticeMessage.showNotices("UI/VideoLoading");
             }
 

@@ -80,10 +80,11 @@ public class RankBuffRewardVideo : MonoBehaviour {
     }
 
     public void btnVideo(){
-        // isAccepting is set even when the video fails to show, so a later reward would still
-        // activate the buff.
+        // isAccepting is cleared when the video fails to show, so a later reward from another
+        // video does not activate the buff.
         isAccepting = true;
-        AdManagerAlnovik.getInstance().showRewardVideo(AdConfig.AD_ID_REWARD);
+        if (!AdManagerAlnovik.getInstance().showRewardVideo(AdConfig.AD_ID_REWARD))
+            isAccepting = false;
         Dictionary<string, string> args = new Dictionary<string, string>();
         args.Add("isfilled", AdManagerAlnovik.getInstance().IsRewardVideoLoaded() ? "1" : "0");
         args.Add("network", Application.internetReachability == NetworkReachability.NotReachable ? "0" : "1");

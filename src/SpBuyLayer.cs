@@ -99,10 +99,11 @@ public class SpBuyLayer : MonoBehaviour
             dataDownSize.Add("network", Application.internetReachability == NetworkReachability.NotReachable ? "0" : "1");
             StatUtil.onEvent("200102", dataDownSize);
 
-            // When no video can be shown, a loading notice appears and isBuySP stays true, so a
-            // later reward still pays out.
+            // When no video can be shown, a loading notice appears and isBuySP is cleared, so a
+            // later reward from another video does not pay out here.
             if (!AdManagerAlnovik.getInstance().showRewardVideo(AdConfig.AD_ID_REWARD))
             {
+                isBuySP = false;
                 NoticeMessage.showNotices("UI/VideoLoading");
                 return;
             }

@@ -202,9 +202,10 @@ public class TreasureBoxPattenPage : BasePageCtrl {
         isAccepting = true;
         // The box type is saved now because selectedBox can change before the ad reward arrives.
         priceType = selectedBox;
-        // If the video cannot be shown, a loading notice appears, but isAccepting stays set, so a
-        // later reward still opens this box.
+        // If the video cannot be shown, a loading notice appears and isAccepting is cleared, so a
+        // later reward elsewhere does not open this box.
         if (!AdManagerAlnovik.getInstance().showRewardVideo(AdConfig.AD_ID_REWARD)) {
+            isAccepting = false;
             NoticeMessage.showNotices("UI/VideoLoading");
         }
         Dictionary<string, string> args = new Dictionary<string, string>();

@@ -167,6 +167,34 @@ namespace Tests
         }
 
         [Fact]
+        public void J10_GoldVideosThatFailToShowPayNothingWhenALaterVideoElsewhereCompletes()
+        {
+            if (Isolated.Run(this)) return;
+            BootTests.BootIntoMain();
+            var ads = Host.SceneTable.Ads;
+            ads.RewardFill = false; // the network has no video: both gold buttons fail to show one
+            Object.FindObjectOfType<Gold.GoldDisplayCtrl>().btnBuy();
+            EngineLoop.RunFor(1);
+            Object.FindObjectOfType<BuyGoldCtrl>().btnBuy();
+            EngineLoop.RunFor(1);
+            Object.FindObjectOfType<UI.MainUI.HomePageCtrl>().btnShop();
+            EngineLoop.Run(2);
+            Object.FindObjectOfType<ShopLayerIAP>().goldVideoGetCtrl.btnBuy();
+            EngineLoop.RunFor(1);
+            Assert.Equal(0, ads.RewardVideosShown);
+
+            // With videos back, the stamina layer's video pays stamina alone.
+            ads.RewardFill = true;
+            SpBuyLayer.showSpBuyLayer();
+            EngineLoop.Run(2);
+            Object.FindObjectOfType<SpBuyLayer>().btnBuy();
+            EngineLoop.RunFor(1);
+            Assert.Equal(1, ads.RewardVideosShown);
+            Assert.Equal(0, Gold.GoldManager.getInstance().getGold());
+            Isolated.NoErrors();
+        }
+
+        [Fact]
         public void J11_PickWeaponsAndUnlockOneByItsVideos()
         {
             if (Isolated.Run(this)) return;

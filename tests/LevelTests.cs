@@ -106,8 +106,19 @@ namespace Tests
             EngineLoop.RunFor(1);
             Pick();
             Hit(true);
-            Object.FindObjectOfType<LevelSuccessResultPageCtrl>().continueLevel();
+            // A double whose video fails to show pays nothing, even when a later video completes
+            // after the page has gone.
+            int gold = GoldManager.getInstance().getGold();
+            Host.SceneTable.Ads.RewardFill = false;
+            var success = Object.FindObjectOfType<LevelSuccessResultPageCtrl>();
+            success.doubleGet();
+            EngineLoop.Run(30);
+            success.continueLevel();
             EngineLoop.RunFor(1);
+            Host.SceneTable.Ads.RewardFill = true;
+            Ad.AdManagerAlnovik.getInstance().showRewardVideo(Ad.AdConfig.AD_ID_REWARD);
+            EngineLoop.Run(30);
+            Assert.Equal(gold, GoldManager.getInstance().getGold());
             Pick();
             Hit(false);
             Object.FindObjectOfType<LevelFailedDialogCtrl>().close();

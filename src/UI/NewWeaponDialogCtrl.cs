@@ -153,11 +153,14 @@ namespace UI
                     StatUtil.onEvent("200112", eventValues2);
                 }
 
-                // A false result means no ad was shown; isAccepting stays true, so a later reward
-                // from the same subscription still grants the weapon.
+                // A false result means no ad was shown; isAccepting is cleared, so a later reward
+                // from another video does not grant the weapon.
                 bool result = AdManagerAlnovik.getInstance().showRewardVideo(AdConfig.AD_ID_REWARD);
                 if (!result)
+                {
+                    isAccepting = false;
                     NoticeMessage.showNotices("UI/VideoLoading");
+                }
             });
         }
 

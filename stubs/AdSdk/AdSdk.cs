@@ -1,5 +1,5 @@
 // Stand-in for the Java side of the ad SDK (com.waterdrop.stickman.AdSdk) that the game reaches
-// through AndroidJavaClass. Ads load at once and play at once; callbacks go to the game's
+// through AndroidJavaClass. Ads load at once (while the network has them) and play at once; callbacks go to the game's
 // AndroidJavaProxy listeners by method name, as Java would call them.
 using UnityEngine;
 
@@ -13,6 +13,7 @@ namespace AdSdkStub
         private AndroidJavaProxy rewardListener;
         private bool interstitialLoaded;
         private bool rewardLoaded;
+        private bool rewardFill = true;
 
         /// <summary>Interstitials and rewarded videos played so far.</summary>
         public int InterstitialsShown { get; private set; }
@@ -54,9 +55,24 @@ namespace AdSdkStub
             loadRewardVideoAd();
         }
 
+        /// <summary>
+        /// Whether the ad network has rewarded videos to give. Without them the loaded video
+        /// expires and each load fails; when they come back, the SDK loads one, as its own retry would.
+        /// </summary>
+        public bool RewardFill
+        {
+            get { return rewardFill; }
+            set { rewardFill = value; rewardLoaded = false; if (value) loadRewardVideoAd(); }
+        }
+
         public void loadRewardVideoAd()
         {
-            rewardLoaded = true;
+            rewardLoaded = rewardFill;
+            if (!rewardFill)
+            {
+                rewardListener?.Invoke("onAdFailed", new object[] { 3, "no fill" });
+                return;
+            }
             rewardListener?.Invoke("onAdSuccess", new object[0]);
         }
 

@@ -112,8 +112,12 @@ namespace UI.Dialog
                     gold += item.count;
                 }
                 // Time resumes only when the gold dialog's callback runs; with no onAccepted
-                // listener, the dialog closes while timeScale stays 0.
+                // listener, no gold dialog opens and time resumes as the dialog closes.
                 GetGoldDialogCtrl.show(gold, ()=> { Time.timeScale = 1; }, true);
+            }
+            else
+            {
+                Time.timeScale = 1;
             }
             hide();
         }
@@ -135,7 +139,7 @@ namespace UI.Dialog
 
         /// <summary>
         /// The flag is set before the ad is requested so a reward that arrives at once is not
-        /// ignored; if the video is not ready, a loading notice is shown and the flag remains set.
+        /// ignored; if the video is not ready, a loading notice is shown and the flag is cleared.
         /// </summary>
         public void getAll()
         {
@@ -143,6 +147,7 @@ namespace UI.Dialog
                 isGetting = true;
                 if (!AdManagerAlnovik.getInstance().showRewardVideo(AdConfig.AD_ID_REWARD))
                 {
+                    isGetting = false;
                     NoticeMessage.showNotices("UI/VideoLoading");
                 }
                 stat(2);

@@ -153,10 +153,11 @@ namespace UI.LevelUI
             {
                 isGetting = true;
                 var r = AdManagerAlnovik.getInstance().showRewardVideo(AdConfig.AD_ID_REWARD);
-                // When no video is ready, a loading notice is shown. isGetting stays true, so a
-                // later reward event is still accepted.
+                // When no video is ready, a loading notice is shown and isGetting is cleared, so a
+                // later reward event from another video is not accepted.
                 if (!r)
                 {
+                    isGetting = false;
                     NoticeMessage.showNotices("UI/VideoLoading");
                 }
                 stat(2);
