@@ -253,8 +253,9 @@ namespace Tests
         public void J16_CardMasterRules_UnlockOrderWinsThatCountAndOwnedSkinPaidInGold()
         {
             if (Isolated.Run(this)) return;
-            BootTests.BootIntoMain();
             var cm = CardMasterActivityManager.getInstance();
+            Assert.True(cm.CanUnlock(1) && NeZhaActivityManager.getInstance().canUnlock(1)); // a new profile, before its first login
+            BootTests.BootIntoMain();
             // A second login the same day unlocks nothing; only the next task may be unlocked early.
             PlayerManager.getInstance().login();
             Assert.False(cm.IsUnlocked(2));
@@ -277,8 +278,41 @@ namespace Tests
             Field<CardMasterExtranceCtrl>(home, "actExtrance").ShowCardMasterActivityPage();
             EngineLoop.Run(2);
             int gold = GoldManager.getInstance().getGold();
-            Field<List<CardTaskItemCtrl>>(Field<CardMasterActivityPageCtrl>(home, "cardMasterActivityPageCtrl"), "itemList")[4].Receive();
+            var task5 = Field<List<CardTaskItemCtrl>>(Field<CardMasterActivityPageCtrl>(home, "cardMasterActivityPageCtrl"), "itemList")[4];
+            task5.Receive();
+            task5.Receive(); // paid once
             Assert.Equal(gold + Skin.SkinManager.getInstance().getSkinPrice(27), GoldManager.getInstance().getGold());
+            Isolated.NoErrors();
+        }
+
+        [Fact]
+        public void J15_J16_ADayAndATaskWhoseVideosFailStayLockedWhenALaterVideoElsewhereCompletes()
+        {
+            if (Isolated.Run(this)) return;
+            BootTests.BootIntoMain();
+            SceneTable.Ads.RewardFill = false; // the network has no video
+            var page = OpenPage();
+            Tab(page, 2).unlockMissionGroup();
+            EngineLoop.Run(30);
+            page.back();
+            EngineLoop.Run(30);
+            var home = Object.FindObjectOfType<HomePageCtrl>();
+            Field<CardMasterExtranceCtrl>(home, "actExtrance").ShowCardMasterActivityPage();
+            EngineLoop.Run(2);
+            var cmPage = Field<CardMasterActivityPageCtrl>(home, "cardMasterActivityPageCtrl");
+            Field<List<CardTaskItemCtrl>>(cmPage, "itemList")[1].Unlock();
+            cmPage.Back();
+            EngineLoop.Run(30);
+
+            // With videos back, the stamina layer's video pays stamina alone.
+            SceneTable.Ads.RewardFill = true;
+            SpBuyLayer.showSpBuyLayer();
+            EngineLoop.Run(2);
+            Object.FindObjectOfType<SpBuyLayer>().btnBuy();
+            EngineLoop.Run(30);
+            Assert.Equal(1, SceneTable.Ads.RewardVideosShown);
+            Assert.False(NeZhaActivityManager.getInstance().isUnlockMissionGroup(2));
+            Assert.False(CardMasterActivityManager.getInstance().IsUnlocked(2));
             Isolated.NoErrors();
         }
 

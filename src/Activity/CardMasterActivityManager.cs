@@ -53,10 +53,9 @@ namespace Activity
             var playerPrefData = GetSaveData();
             int taskCount = playerPrefData.unlockList.Count;
 
-            // Throws when unlockList is empty, because index taskCount - 1 is then -1. A task can
-            // be unlocked only if its id is one more than the last id appended, so tasks open
-            // strictly in order.
-            return taskId == playerPrefData.unlockList[taskCount - 1] + 1;
+            // A task can be unlocked only if its id is one more than the last id appended (task 1
+            // when none is), so tasks open strictly in order.
+            return taskId == (taskCount == 0 ? 0 : playerPrefData.unlockList[taskCount - 1]) + 1;
         }
 
         /// <summary>
@@ -170,9 +169,8 @@ namespace Activity
         /// <param name="afterGetReward"></param>
         public void ReceiveReward(CardMasterActivityConfig.CardMasterBonus bonus, System.Action<bool> afterGetReward)
         {
-            // Nothing is paid for an unfinished task. A finished task pays again on every call,
-            // because the rewardedList check comes only after payment.
-            if (!IsFinished(bonus.id))
+            // Nothing is paid for an unfinished task, nor again for one already rewarded.
+            if (!IsFinished(bonus.id) || HasReceivedReward(bonus.id))
             {
                 return;
             }

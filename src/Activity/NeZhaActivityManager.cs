@@ -434,9 +434,8 @@ namespace Activity
         public bool canUnlock(int groupId)
         {
             var missionCount = SaveData.getInstance().activitySaveData.neZhaData.unlockMissionGroupList.Count;
-            // Throws when no group is unlocked yet. Only the group right after the last unlocked
-            // one qualifies.
-            return groupId == SaveData.getInstance().activitySaveData.neZhaData.unlockMissionGroupList[missionCount - 1] + 1;
+            // Only the group right after the last unlocked one (group 1 when none is) qualifies.
+            return groupId == (missionCount == 0 ? 0 : SaveData.getInstance().activitySaveData.neZhaData.unlockMissionGroupList[missionCount - 1]) + 1;
         }
 
         public bool isMissionGroupOver(int groupId)
