@@ -123,17 +123,17 @@ public class OpenTreasureBoxBtnCtrl : MonoBehaviour
     private void refreshTime(BoxType t){
 		Common.DateUtil.TimeRemain tr = TreasureManager.getInstance().getRemainTime(t);
 		// With no time left, the clock is hidden and the text cleared; show still runs so the
-		// button matches the new state.
+		// button matches the new state, unless the open animation is playing.
 		if(tr.isZero()){
 			remainTime.text = "";
 			clock.SetActive (false);
-			show (t);
+			if (!baned) show (t);
 			return;
 		}
 		string tp = tr.tpStringByLocal();
 		clock.SetActive (true);
 		remainTime.text = tp;
-		show (t);
+		if (!baned) show (t);
     }
 
 	void updateSec() {

@@ -125,8 +125,11 @@ public class RewardPointCtrl : MonoBehaviour {
         }
 
         // The claim runs only after the bounce finishes, so a second tap during the bounce passes
-        // both checks again.
+        // both checks above; the claimed check is made again before claiming.
         UI.Common.Effect.rebound (bonus.rewardWeapon == 32 ? bigBubble : bubble, () => {
+            if (NeZhaActivityManager.getInstance ().hasAcceptedBonus (bonus)) {
+                return;
+            }
             NeZhaActivityManager.getInstance ().acceptBonus (
                 this.bonus,
                 (bool hasOwned) => {

@@ -281,8 +281,7 @@ public class TreasureBoxPattenPage : BasePageCtrl {
 			if (ti.treasureType == TreasureType.Skin && ti.param == suit.avatarIndex) {
 				tpi.selecter.isOn = true;
 				modelShowCtrl.updateHeaderImage(suit.avatarIndex);
-				// Scrolls the silver container even though this item sits in the gold list.
-				getContainer(BoxType.Silver).GetComponent<GridLayoutScroll>().scrollToByLeftUp(tpi.gameObject);
+				getContainer(BoxType.Gold).GetComponent<GridLayoutScroll>().scrollToByLeftUp(tpi.gameObject);
 			}
 		}
 		// Restores the selected box's tab after the silver and gold refreshes above.

@@ -321,10 +321,23 @@ namespace Tests
             Assert.Equal((22, 17), (page.containers[0].GetComponentsInChildren<TreasurePackItem>().Length, page.containers[1].GetComponentsInChildren<TreasurePackItem>().Length));
             Assert.DoesNotContain(items, item => item.imgUnlock.activeSelf); // a new profile owns none of them
 
-            // The open button's tap opens the box after its animation.
+            // The gold box previews avatar 25 and dress 2, both its own skins: only the gold list scrolls.
+            var target = typeof(UI.Common.GridLayoutScroll).GetField("target", BindingFlags.NonPublic | BindingFlags.Instance);
+            page.btnSelectBox("Gold");
+            Assert.Null(target.GetValue(page.containers[0].GetComponent<UI.Common.GridLayoutScroll>()));
+            Assert.NotNull(target.GetValue(page.containers[1].GetComponent<UI.Common.GridLayoutScroll>()));
+
+            // The open button's tap opens the box after its animation, which the countdown's
+            // once-a-second tick does not cut short.
             page.btnSelectBox("Silver");
-            page.openTreasureBoxBtnCtrl.btnOpen();
-            EngineLoop.RunFor(1);
+            var open = page.openTreasureBoxBtnCtrl;
+            open.remainTime.text = "?";
+            while (open.remainTime.text == "?") EngineLoop.Step(); // a tick
+            EngineLoop.RunFor(0.8f);
+            open.btnOpen();
+            EngineLoop.RunFor(0.25f); // past the next tick, before the box opens
+            Assert.StartsWith("action", open.animators[0].GetComponent<DragonBones.UnityArmatureComponent>().animation.lastAnimationName);
+            EngineLoop.RunFor(0.75f);
             Assert.Equal(1, Host.SceneTable.Ads.RewardVideosShown);
             Assert.NotNull(Object.FindObjectOfType<TreasureBoxShowCtrl>());
             Assert.False(TreasureManager.getInstance().checkFreeBox(BoxType.Silver));

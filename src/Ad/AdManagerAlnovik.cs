@@ -114,7 +114,8 @@ namespace Ad
 
         /// <summary>
         /// Checks run in this order: debug skip, then the display conditions, then readiness.
-        /// isInterstitialReady changes only in the SDK ready and failed callbacks.
+        /// isInterstitialReady is set by the SDK ready callback and cleared by its failed and close
+        /// callbacks.
         /// </summary>
         public void showFullScreenVideo(string adId) { // ins
             if(DebugManager.getInstance().isDebugMode()){
@@ -184,6 +185,7 @@ namespace Ad
         /// saved. The next interstitial is then requested.
         /// </summary>
         private void OnInterstitialVideoAdClose() {
+            isInterstitialReady = false;
             interstitialAdDisplayCondition.InterstitialDisplayed();
             SaveData.getInstance().adSaveData.insTimes++;
             SaveData.getInstance().save();

@@ -67,10 +67,9 @@ namespace Treasure
                     }
                 }
             }
-            // The comparer never returns 0, so entries with equal index come out in unspecified
-            // order.
+            // Sorted by index; entries with equal index come out in unspecified order.
             result.Sort((a, b)=> {
-                return a.index <= b.index ? -1 : 1;
+                return a.index.CompareTo(b.index);
                 });
             return result;
         }
@@ -293,6 +292,8 @@ namespace Treasure
             int r = 0;
             foreach (var item in list)
             {
+                // add() keeps a null in place of a category that failed to parse.
+                if (item == null) continue;
                 if (allRate >= r && allRate < r + item.rate)
                 {
                     int allRate2 = 0;

@@ -23,6 +23,7 @@ namespace UI.Common
         public void scrollToByLeftUp(GameObject target)
         {
             this.target = target;
+            CancelInvoke("scroll");
             Invoke("scroll", 0.05f);
         }
 
