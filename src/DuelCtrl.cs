@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Level;
 using UnityEngine;
 
@@ -26,7 +27,7 @@ public class DuelCtrl : MonoBehaviour
     public DuelData getDuelData()
     {
         DuelData duelData = new DuelData();
-        duelData.colorIndex[0] = 7;
+        duelData.colorIndex = new List<int> { 7 };
         return duelData;
     }
 
