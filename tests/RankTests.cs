@@ -205,7 +205,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J7_PointsStopAtTheLastDivisionsMax()
+        public void J7_PointsStopAtTheLastDivisionsMaxAndANewStartKeepsTheLastDivision()
         {
             if (Isolated.Run(this)) return;
             SaveData.getInstance().Guide = 3;
@@ -216,6 +216,11 @@ namespace Tests
             rank.win();
             Assert.Equal(3500, rank.getCurrRankPoint());
             Assert.Equal(35, rank.getCurrRank());
+            // The next start: a new RankManager reads the capped points from the saved profile.
+            typeof(RankManager).GetField("rankManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            Assert.Equal(3500, SaveData.createSaveData().rankPoint);
+            Assert.Equal(35, RankManager.getInstance().getCurrRank());
+            Assert.True(RankManager.getInstance().canUnlockDragonSlayer());
             Isolated.NoErrors();
         }
 

@@ -60,17 +60,17 @@ namespace Rank
 
         /// <summary>
         /// Index 0 is never matched, so rank stays at its previous value when the saved point falls
-        /// in no division range from index 1 up, including a point equal to the top max.
+        /// in no division range from index 1 up.
         /// </summary>
         private void checkRank()
         {
             // Example: with ranges 100-200 and 200-300, a point of 200 selects the second, because
-            // min is inclusive and max exclusive.
+            // min is inclusive and max exclusive; the last division also holds its max, the cap.
             for (int i = 1; i < divisionConfig.divisions.Count; i++)
             {
                 DivisionConfig.Division division = divisionConfig.divisions[i];
                 int point = SaveData.getInstance().rankPoint;
-                if (point >= division.min && point < division.max)
+                if (point >= division.min && (point < division.max || i == divisionConfig.divisions.Count - 1))
                 {
                     rank = i;
                     break;
@@ -316,8 +316,8 @@ namespace Rank
             var oldRank = rank;
             //check rank max
             lastScore += realPoint;
-            // Points are capped at the last division's max, which checkRank does not match, so
-            // rank stays where it was at the cap.
+            // Points are capped at the last division's max, which checkRank counts in the last
+            // division.
             if (lastScore > ConfigsManager.getInstance().divisionConfig
                     .divisions[ConfigsManager.getInstance().divisionConfig.divisions.Count - 1].max)
             {
