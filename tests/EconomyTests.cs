@@ -198,6 +198,12 @@ namespace Tests
             pack.btnClose();
             EngineLoop.RunFor(1);
             Assert.False(pack.closeBtn.activeSelf || pack.pickers[0].isOn);
+            // With the right board open, the left picker opens the left board and closes the right.
+            pack.pickers[2].isOn = true;
+            EngineLoop.RunFor(1);
+            pack.pickers[0].isOn = true;
+            Assert.True(pack.boardAnimates[0].IsPlaying("WAS Board Show Left"));
+            Assert.True(pack.boardAnimates[1].IsPlaying("WAS Board Close Right"));
             Isolated.NoErrors();
         }
 

@@ -87,6 +87,7 @@ namespace Pack
 		public void showBoard(bool isLeft)
 		{
 			if (isLeft == true) {
+				PickerShowType lastShowType = pickerShowType;
 				//打开左边选择界面
 				if (pickers [0].isOn || pickers [1].isOn) {
 					pickerShowType = PickerShowType.Left;
@@ -95,9 +96,8 @@ namespace Pack
 					pickerShowType = PickerShowType.None;
 					boardAnimates [0].Play ("WAS Board Close Left");
 				}
-				// pickerShowType is overwritten just above, so this check can only match if the
-				// assignment is moved below it.
-				if (pickerShowType == PickerShowType.Right) {
+				// The right board, if it was the one shown, closes so only one side is ever shown.
+				if (lastShowType == PickerShowType.Right) {
 					if (duelType != Duel.DuelType.Rank) {
 						boardAnimates [1].Play ("WAS Board Close Right");
 					}
