@@ -257,6 +257,18 @@ namespace Tests
         }
 
         [Fact]
+        public void J12_SkinBoardListsOwnedSkinsInConfigOrderWhateverTheUnlockOrder()
+        {
+            if (Isolated.Run(this)) return;
+            BootTests.BootIntoMain();
+            // Head 16 first, then 1..15 and 17, as treasure boxes may give them.
+            foreach (int skin in new[] { 16 }.Concat(Enumerable.Range(1, 15)).Append(17)) Skin.SkinManager.getInstance().unlockNewSkin(skin);
+            var tiles = FunBoard(1).skinPacks[0].GetComponentsInChildren<Pack.PackItem>(true).Select(x => x.index);
+            Assert.Equal(Enumerable.Range(0, 18), tiles.Take(18));
+            Isolated.NoErrors();
+        }
+
+        [Fact]
         public void J13_MapPickerWrapsShowsTheUnlockingChapterAndChaptersUnlockMaps()
         {
             if (Isolated.Run(this)) return;

@@ -152,7 +152,7 @@ namespace Skin
             }
             list.Sort((a, b) =>
             {
-                return !ConfigsManager.getInstance().avatarConfig.compare(a, b) ? -1 : 1;
+                return ConfigsManager.getInstance().avatarConfig.compare(a, b) ? 1 : ConfigsManager.getInstance().avatarConfig.compare(b, a) ? -1 : 0;
             });
             return list;
         }
@@ -168,7 +168,7 @@ namespace Skin
             }
             list.Sort((a, b) =>
             {
-                return !ConfigsManager.getInstance().avatarConfig.compare(a, b) ? -1 : 1;
+                return ConfigsManager.getInstance().avatarConfig.compare(a, b) ? 1 : ConfigsManager.getInstance().avatarConfig.compare(b, a) ? -1 : 0;
             });
             return list;
         }
@@ -179,9 +179,8 @@ namespace Skin
             list.Sort(
                 (a, b) =>
                 {
-                    // Inverted compared with the other sorts: where compareQuality is false, a
-                    // goes after b.
-                    return !ConfigsManager.getInstance().avatarConfig.compareQuality(a, b) ? 1 : -1;
+                    // Inverted compared with the other sorts: the higher quality goes first.
+                    return ConfigsManager.getInstance().avatarConfig.compareQuality(a, b) ? -1 : ConfigsManager.getInstance().avatarConfig.compareQuality(b, a) ? 1 : 0;
                 }
             );
         }
