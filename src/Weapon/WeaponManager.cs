@@ -387,10 +387,8 @@ namespace Weapon
         public List<int> getUnlockedWeapoinList()
         {
             List<int> list = new List<int>(unlockedList);
-            // The comparer never returns 0, so equal elements still get an order and the sort is
-            // not stable.
             list.Sort(delegate(int a, int b) {
-                return ConfigsManager.getInstance().weaponConfig.compare(a, b) ? 1 : -1;
+                return ConfigsManager.getInstance().weaponConfig.compare(a, b) ? 1 : ConfigsManager.getInstance().weaponConfig.compare(b, a) ? -1 : 0;
             });
             return list;
         }
@@ -404,7 +402,7 @@ namespace Weapon
                 }
             }
             list.Sort(delegate(int a, int b) {
-                return ConfigsManager.getInstance().weaponConfig.compare(a, b) ? -1 : 1;
+                return ConfigsManager.getInstance().weaponConfig.compare(a, b) ? -1 : ConfigsManager.getInstance().weaponConfig.compare(b, a) ? 1 : 0;
             });
             return list;
         }
@@ -412,7 +410,7 @@ namespace Weapon
         public void sortWeaponListByQuality(List<int> list)
         {
             list.Sort(delegate(int a, int b) {
-                return ConfigsManager.getInstance().weaponConfig.compareQuality(a, b) ? -1 : 1;
+                return ConfigsManager.getInstance().weaponConfig.compareQuality(a, b) ? -1 : ConfigsManager.getInstance().weaponConfig.compareQuality(b, a) ? 1 : 0;
             });
         }
         public int getWeaponQuality(int weaponNum)
