@@ -204,9 +204,9 @@ public class RankInfo : MonoBehaviour
     {
         int aimScore = ConfigsManager.getInstance().divisionConfig.divisions[rank].aimScore;
         int distanceLast = 0;
-        // Walks down from this rank to the nearest lower entry with a smaller aimScore and uses it
-        // as the bar's zero point. Index 0 is never checked, so rank 0 starts from 0.
-        for (int i = rank; i > 0; i--)
+        // Walks down from this rank to the nearest lower entry with a smaller aimScore, entry 0
+        // included, and uses it as the bar's zero point; with none the bar starts from 0.
+        for (int i = rank; i >= 0; i--)
         {
             int tempAimScore = ConfigsManager.getInstance().divisionConfig.divisions[i].aimScore;
             if (tempAimScore < aimScore)
