@@ -24,8 +24,7 @@ namespace UI.RankUI
                 GameObject reward = GameObject.Instantiate(rewardPrefab);
                 reward.transform.SetParent(contentTf, false);
                 DivisionConfig.Division division = ConfigsManager.getInstance().divisionConfig.getDivision(divisionReward.divisionId);
-                // Rewards whose division is not configured still get an item row but no init.
-                // OnEnable then calls updateReceiveButton with a null reward and throws.
+                // A reward whose division is not configured gets no row: its row is dropped below.
                 if (division != null)
                 {
                     string title = Lean.Localization.LeanLocalization.GetTranslationText(division.title);
@@ -33,6 +32,10 @@ namespace UI.RankUI
                     // the list needs an entry for every configured division.
                     reward.GetComponent<DivisionRewardItemCtrl>().init(divisionReward ,divisionIconList[division.idDivision - 1], title);
                     reward.GetComponent<DivisionRewardItemCtrl>().onUsed = close;
+                }
+                else
+                {
+                    GameObject.Destroy(reward);
                 }
             }
         }
