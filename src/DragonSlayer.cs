@@ -166,7 +166,7 @@ public class DragonSlayer : MonoBehaviour
         var direction = dir.normalized;
         // Small joystick movements below 0.2 are ignored, and bots aim through FixedUpdate
         // instead.
-        if (!isBot && direction.magnitude > 0.2f && unlockedSkill && currSkillCount == 0)
+        if (!isBot && dir.magnitude > 0.2f && unlockedSkill && currSkillCount == 0)
         {
             presetSkill(direction);
         }

@@ -139,9 +139,8 @@ public class FireLancer : MonoBehaviour
     {
         var v = dir.normalized;
 
-        // v is normalized, so any non-tiny input has magnitude 1 and a zero input has 0. The 0.2
-        // threshold therefore only filters out a still joystick.
-        if (!isBot && v.magnitude > 0.2f && unlockedSkill && currSkillCount == 0)
+        // Small joystick movements below 0.2 are ignored; the skill aims along the normalized v.
+        if (!isBot && dir.magnitude > 0.2f && unlockedSkill && currSkillCount == 0)
         {
             presetSkill(v);
         }
