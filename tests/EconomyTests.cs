@@ -226,6 +226,12 @@ namespace Tests
             pack.btnClose();
             EngineLoop.RunFor(1);
             Assert.False(pack.closeBtn.activeSelf || pack.pickers[0].isOn);
+            // With the right board open, the left picker opens the left board and closes the right.
+            pack.pickers[2].isOn = true;
+            EngineLoop.RunFor(1);
+            pack.pickers[0].isOn = true;
+            Assert.True(pack.boardAnimates[0].IsPlaying("WAS Board Show Left"));
+            Assert.True(pack.boardAnimates[1].IsPlaying("WAS Board Close Right"));
             Isolated.NoErrors();
         }
 
@@ -275,6 +281,18 @@ namespace Tests
             Assert.Equal(5, Fun.player1Suit.skinIndex);
             model.changeColor(); // 6 is player 2's colour
             Assert.Equal(7, Fun.player1Suit.skinIndex);
+            Isolated.NoErrors();
+        }
+
+        [Fact]
+        public void J12_SkinBoardListsOwnedSkinsInConfigOrderWhateverTheUnlockOrder()
+        {
+            if (Isolated.Run(this)) return;
+            BootTests.BootIntoMain();
+            // Head 16 first, then 1..15 and 17, as treasure boxes may give them.
+            foreach (int skin in new[] { 16 }.Concat(Enumerable.Range(1, 15)).Append(17)) Skin.SkinManager.getInstance().unlockNewSkin(skin);
+            var tiles = FunBoard(1).skinPacks[0].GetComponentsInChildren<Pack.PackItem>(true).Select(x => x.index);
+            Assert.Equal(Enumerable.Range(0, 18), tiles.Take(18));
             Isolated.NoErrors();
         }
 
