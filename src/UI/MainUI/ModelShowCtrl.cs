@@ -99,9 +99,8 @@ namespace UI.MainUI
         }
         
         public void updateSkinColor(int skinColorId) {
-            // Releases the previous index, then claims the given color.
-            SkinManager.getInstance().unuseSkinColor(index);
             this.index = skinColorId;
+            // Claims the given color without releasing the previous index.
             SkinManager.getInstance().useSkinColor(index);
             this.updateSkinColor(Global.ColorConfig.skinColors[this.index]);
         }
