@@ -1,7 +1,6 @@
 using Common;
 using System;
 using System.Collections;
-using System.Globalization;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -56,7 +55,7 @@ public class LocalTimerManager : MonoBehaviour
         {
             // Must match the pattern used when writing; a mismatch throws here on every one-minute
             // check.
-            dt = System.DateTime.ParseExact(str, "yyyyMMddHH:mm:ss", CultureInfo.CurrentCulture);
+            dt = DateUtil.ParseTime(str);
             var timeRemain = Common.DateUtil.CountTimeRemain(dt, System.DateTime.Now, new DateUtil.TimeRemain(1, 0, 0, 0));
             // The stamp moves to now, so the next interval counts from this check.
             if (timeRemain.isZero())

@@ -4,7 +4,6 @@ using Duel;
 using Player;
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -200,7 +199,7 @@ public class SaveData
             {
                 return DateTime.MinValue;
             }
-            return DateTime.ParseExact(_rbTime, "yyyyMMddHH:mm:ss", CultureInfo.CurrentCulture);
+            return DateUtil.ParseTime(_rbTime);
         }
     }
 
@@ -246,7 +245,7 @@ public class SaveData
             {
                 return DateTime.MinValue;
             }
-            return DateTime.ParseExact(_silverBoxTime, "yyyyMMddHH:mm:ss", CultureInfo.CurrentCulture);
+            return DateUtil.ParseTime(_silverBoxTime);
         }
     }
 
@@ -259,7 +258,7 @@ public class SaveData
             {
                 return DateTime.MinValue;
             }
-            return DateTime.ParseExact(_goldBoxTime, "yyyyMMddHH:mm:ss", CultureInfo.CurrentCulture);
+            return DateUtil.ParseTime(_goldBoxTime);
         }
     }
 
@@ -284,7 +283,7 @@ public class SaveData
             {
                 return DateTime.MinValue;
             }
-            return DateTime.ParseExact(_buyGoldTime, "yyyyMMddHH:mm:ss", CultureInfo.CurrentCulture);
+            return DateUtil.ParseTime(_buyGoldTime);
         }
     }
 
@@ -368,7 +367,7 @@ public class SaveData
         SaveData sd = JsonUtility.FromJson<SaveData>(PlayerPrefs.GetString("SaveData"));
         checkData(sd);
         // Must follow checkData, which fills an empty _lastTimeSP before it is parsed.
-        sd.lastTimeSP = DateTime.ParseExact(sd._lastTimeSP, "yyyyMMddHH:mm:ss", CultureInfo.CurrentCulture);
+        sd.lastTimeSP = DateUtil.ParseTime(sd._lastTimeSP);
         return sd;
     }
 

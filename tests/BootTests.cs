@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -37,6 +39,27 @@ namespace Tests
             Assert.NotNull(ConfigsManager.getInstance().weaponConfig);
             Assert.Single(Umeng.Analytics.Snapshot(), r => r.Id == "60001");
             Assert.Equal(1, PlayerPrefs.GetInt("first_open"));
+            Isolated.NoErrors();
+        }
+
+        [Fact]
+        public void J1_ASaveMadeBeforeTheRegionChangesStillLoads()
+        {
+            if (Isolated.Run(this)) return;
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                // Saved where times read "HH.mm.ss", then the next start under "HH:mm:ss".
+                CultureInfo.CurrentCulture = new CultureInfo("fi-FI");
+                Assert.Equal("Guide1", Boot(3).Last());
+                CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                var restart = SaveData.createSaveData();
+                Assert.InRange((DateTime.Now - restart.LastTimeSP).TotalSeconds, 0, 10);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
             Isolated.NoErrors();
         }
 

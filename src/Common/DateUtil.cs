@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Common
 {
@@ -31,6 +32,21 @@ namespace Common
             return dto.LocalDateTime;
         }
         
+        /// <summary>
+        /// Reads a time that ToString("yyyyMMddHH:mm:ss") stored in the culture of its day: as the
+        /// current culture wrote it, else on the Gregorian calendar with either time separator that
+        /// cultures use, so a save still reads after the region or language changes.
+        /// </summary>
+        public static DateTime ParseTime(string time)
+        {
+            DateTime result;
+            if (DateTime.TryParseExact(time, "yyyyMMddHH:mm:ss", CultureInfo.CurrentCulture, DateTimeStyles.None, out result))
+            {
+                return result;
+            }
+            return DateTime.ParseExact(time, new[] { "yyyyMMddHH:mm:ss", "yyyyMMddHH.mm.ss" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
+        }
+
         /// <summary>
         /// 把before时间与now时间相差的时间戳，分配到对应天小时分钟秒的时间结构中
         /// </summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using Common;
 using Gold;
 using UnityEngine;
@@ -119,7 +118,7 @@ namespace Rank
             var data = JsonUtility.FromJson<RankBuffSaveData>(str);
             if (data.countType.Equals(RankBuffCountType.Time))
             {
-                data.countTime = DateTime.ParseExact(data.time, "yyyyMMddHH:mm:ss", CultureInfo.CurrentCulture);
+                data.countTime = DateUtil.ParseTime(data.time);
             }
             return data;
         }
