@@ -27,6 +27,14 @@ public class SpBar : MonoBehaviour
         refreshSP();
     }
 
+    void OnDestroy()
+    {
+        // Removes the listeners, so the persistent stamina manager does not call into this
+        // destroyed bar.
+        SpManager.getInstance().spRefresh.RemoveListener(refreshSP);
+        SpManager.getInstance().spTimeRefresh.RemoveListener(refreshSpTime);
+    }
+
     public void refreshSpTime(string time)
     {
         txtTime.text = time;

@@ -124,6 +124,13 @@ namespace Tests
             Assert.Equal(30, SaveData.getInstance().SP);
             Assert.Equal("", bar.txtTime.text);
             Assert.False(bar.oPlus.activeSelf);
+            // A fun duel leaves Main: its destroyed bar hears the stamina clock no more.
+            MainRouteCtrl.GetMainRouteCtrl().showFunPatternPage();
+            EngineLoop.Run(5);
+            MainRouteCtrl.GetMainRouteCtrl().pages[0].GetComponent<UI.MainUI.FunPatternPageCtrl>().go();
+            EngineLoop.RunFor(2);
+            Assert.True(bar == null && SaveData.getInstance().SP == 29);
+            Assert.Equal("", bar.txtTime.text);
             Isolated.NoErrors();
         }
 
