@@ -139,6 +139,8 @@ namespace Tests
             EngineLoop.Run(2);
             Assert.Equal("Main", scenes.Last());
             Assert.Equal(3, SaveData.getInstance().Guide);
+            // The retry's Start did not take the tutorial's duel for the player's own settings.
+            Assert.True(!GameManager.Instance.isOnePlayer && GameManager.Instance.AiLevel == 0);
             Isolated.NoErrors();
         }
     }

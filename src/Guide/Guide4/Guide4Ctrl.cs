@@ -31,9 +31,12 @@ namespace Guide.Guide4
         private GameObject notice;
         private GameObject endNotice;
 
-        private int cacheAiLevel;
-        private Duel.DuelType cacheDuelType;
-        private bool cacheOnePlayer;
+        // Static, so the stage that a left death reloads keeps the settings cached before the
+        // tutorial changed them.
+        private static int cacheAiLevel;
+        private static Duel.DuelType cacheDuelType;
+        private static bool cacheOnePlayer;
+        private static bool isCached;
 
         void Start()
         {
@@ -57,6 +60,11 @@ namespace Guide.Guide4
 
         private void cacheConfig()
         {
+            if (isCached)
+            {
+                return;
+            }
+            isCached = true;
             cacheAiLevel = gameManager.AiLevel;
             cacheDuelType = gameManager.duelType;
             cacheOnePlayer = gameManager.isOnePlayer;
@@ -64,6 +72,7 @@ namespace Guide.Guide4
 
         private void resetConfig()
         {
+            isCached = false;
             gameManager.AiLevel = cacheAiLevel;
             gameManager.duelType = cacheDuelType;
             gameManager.isOnePlayer = cacheOnePlayer;
