@@ -134,6 +134,7 @@ namespace UI.MainUI
         }
 
         /// <summary>
+        /// Player1 gets its editable saved name with the field background and no difficulty label.
         /// Player2 gets a fixed localized name that cannot be edited, with the field background
         /// hidden. The computer side hides the name field and shows the difficulty label instead.
         /// </summary>
@@ -143,6 +144,9 @@ namespace UI.MainUI
             {
                 case PlayerType.Player1:
                     this.playerName.gameObject.SetActive(true);
+                    this.playerName.interactable = true;
+                    this.transform.Find("AIText").gameObject.SetActive(false);
+                    this.playerName.GetComponent<Image>().enabled = true;
                     // refreshPlayerName() shows the saved name and falls back to the localized
                     // Player1 label when none is saved.
                     refreshPlayerName();
