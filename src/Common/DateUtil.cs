@@ -126,9 +126,11 @@ namespace Common
             public string toStringMin()
             {
                 var outString = "";
-                outString += hours + ":";
-                // Rounds the partial minute up for display, so 0 h 9 min 30 s shows "0:10".
-                var newMin = min + 1;
+                // Rounds a partial minute up for display and carries into the hours, so 0 h 9 min
+                // 30 s shows "0:10", 0 h 59 min 30 s "1:00" and 0 h 9 min 0 s "0:09".
+                var newMin = sec > 0 ? min + 1 : min;
+                outString += (hours + newMin / 60) + ":";
+                newMin %= 60;
                 if (newMin < 10) outString += "0";
                 outString += newMin;
                 return outString;
