@@ -25,8 +25,10 @@ public class DebugCtrl : MonoBehaviour {
 
     public void btnSetRankPoint() {
         int 
-        value = int.Parse(input.text);
-        // Zero or negative values are ignored, but the page still closes.
+        value;
+        // Empty or non-numeric text reads as zero. Zero or negative values are ignored, but the
+        // page still closes.
+        int.TryParse(input.text, out value);
         if(value > 0){
             SaveData.getInstance().rankPoint = value;
         }
