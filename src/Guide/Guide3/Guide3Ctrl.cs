@@ -74,6 +74,7 @@ namespace Guide.Guide3
             notice.SetActive(true);
             header1.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
             
+            timeCount = 0;
             canTouch = false;
         
             // A timeScale of 0 also stops physics, but Update counts unscaled time, so canTouch
