@@ -40,8 +40,8 @@ public class HeadIcon : MonoBehaviour
         // When no sprite exists at the path the cast yields null and the icon is cleared.
         icon.sprite = Resources.Load(path, typeof(Sprite)) as Sprite;
         
-        // flipX is only ever set to true, never reset, so a flip from an earlier index stays when
-        // this icon is reused.
+        // On the right side heads 3, 6 and 11 are flipped; any other index clears an earlier flip
+        // when this icon is reused.
         if(droite)
         {
             switch (index)
@@ -52,6 +52,7 @@ public class HeadIcon : MonoBehaviour
                     icon.flipX = true;
                     break;
                 default:
+                    icon.flipX = false;
                     break;
             }
         }
