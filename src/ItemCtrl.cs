@@ -52,6 +52,11 @@ public class ItemCtrl : MonoBehaviour {
             countText.gameObject.SetActive(false);
             imgBoard.SetActive(false);
         }
+        else
+        {
+            countText.gameObject.SetActive(true);
+            imgBoard.SetActive(true);
+        }
         // The glow appears only for quality above 2.
         imgBg.transform.Find("Light").gameObject.SetActive(item.itemData.quality > 2);
         // quality indexes qualityColors directly, so an out-of-range value throws.
