@@ -81,7 +81,7 @@ public class LocalTimerManager : MonoBehaviour
         form.Add("os", "android");
         form.Add("bucket", "notice");
 
-        var www = UnityWebRequest.Post(url, form);
+        using var www = UnityWebRequest.Post(url, form);
         www.timeout = 10;
         yield return www.SendWebRequest();
         // Clears any earlier notice on error. The stamp has already moved, so there is no retry

@@ -60,7 +60,7 @@ namespace Common
             {
                 // The loop spins until the load is done, blocking the calling thread for the whole
                 // read.
-                WWW reader = new WWW(filePath);
+                using WWW reader = new WWW(filePath);
                 while (!reader.isDone)
                 {
                 }

@@ -51,7 +51,7 @@ namespace Network
             from.Add("ver_name", Global.VER_NAME);
             from.Add("os", "android");
             // Sent as form fields. The timeout is in seconds.
-            var www = UnityWebRequest.Post(url, from);
+            using var www = UnityWebRequest.Post(url, from);
             www.timeout = 10;
             yield return www.SendWebRequest();
             if (www.isNetworkError || www.isHttpError)
