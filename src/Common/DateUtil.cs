@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Common
 {
@@ -31,6 +32,21 @@ namespace Common
             return dto.LocalDateTime;
         }
         
+        /// <summary>
+        /// Reads a time that ToString("yyyyMMddHH:mm:ss") stored in the culture of its day: as the
+        /// current culture wrote it, else on the Gregorian calendar with either time separator that
+        /// cultures use, so a save still reads after the region or language changes.
+        /// </summary>
+        public static DateTime ParseTime(string time)
+        {
+            DateTime result;
+            if (DateTime.TryParseExact(time, "yyyyMMddHH:mm:ss", CultureInfo.CurrentCulture, DateTimeStyles.None, out result))
+            {
+                return result;
+            }
+            return DateTime.ParseExact(time, new[] { "yyyyMMddHH:mm:ss", "yyyyMMddHH.mm.ss" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
+        }
+
         /// <summary>
         /// 把before时间与now时间相差的时间戳，分配到对应天小时分钟秒的时间结构中
         /// </summary>
@@ -110,9 +126,11 @@ namespace Common
             public string toStringMin()
             {
                 var outString = "";
-                outString += hours + ":";
-                // Rounds the partial minute up for display, so 0 h 9 min 30 s shows "0:10".
-                var newMin = min + 1;
+                // Rounds a partial minute up for display and carries into the hours, so 0 h 9 min
+                // 30 s shows "0:10", 0 h 59 min 30 s "1:00" and 0 h 9 min 0 s "0:09".
+                var newMin = sec > 0 ? min + 1 : min;
+                outString += (hours + newMin / 60) + ":";
+                newMin %= 60;
                 if (newMin < 10) outString += "0";
                 outString += newMin;
                 return outString;
