@@ -157,10 +157,11 @@ namespace UI
                 }
                 
                 // The flag is set before the video so the reward callback knows it belongs to this
-                // dialog.
+                // dialog, and cleared when no video shows.
                 isAccepting = true;
                 if (AdManagerAlnovik.getInstance().showRewardVideo(AdConfig.AD_ID_REWARD) == false)
                 {
+                    isAccepting = false;
                     NoticeMessage.showNotices("UI/VideoLoading");
                 }
             });
