@@ -1,6 +1,6 @@
 // Stand-in for the Java side of the ad SDK (com.waterdrop.stickman.AdSdk) that the game reaches
-// through AndroidJavaClass. Ads load at once (while the network has them) and play at once; callbacks go to the game's
-// AndroidJavaProxy listeners by method name, as Java would call them.
+// through AndroidJavaClass. Ads load at once (while the network has them) and play at once;
+// callbacks go to the game's AndroidJavaProxy listeners by method name, as Java would call them.
 using UnityEngine;
 
 namespace AdSdkStub
